@@ -87,7 +87,7 @@ namespace TaltaRix
 
         private void Register_SMSApplication()
         {
-            string path = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+            string path = System.Reflection.Assembly.GetExecutingAssembly().Location;
 
             bool applicationLauncherEnabled = MessageInterceptor.IsApplicationLauncherEnabled(appName);
             if (applicationLauncherEnabled)

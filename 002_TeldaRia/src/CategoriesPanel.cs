@@ -186,7 +186,7 @@ namespace TeldaRia
             IImagingFactory imgFactory = (IImagingFactory)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E")));
             // The skin folder sits next to the executing assembly, under Skins\ plus the skin
             // name.
-            string fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\Skins\" + MainForm.m_PathSkin;
+            string fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Skins\" + MainForm.m_PathSkin;
             try
             {
                 imgFactory.CreateImageFromFile(fileName + @"\icon.categories.png", out m_ImgRadioIcon);

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Threading;
 
-using MyTools;
 
 using Microsoft.WindowsMobile.PocketOutlook;
 
@@ -97,7 +96,7 @@ namespace TeldaRia
             Type factoryType = System.Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E"));
             IImagingFactory pImgFactory = (IImagingFactory)Activator.CreateInstance(factoryType);
 
-            string skinPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string skinPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             skinPath = skinPath + @"\Skins\" + MainForm.m_PathSkin;
 
             try

@@ -68,7 +68,7 @@ namespace TeldaRia
 			Type typeImgFactory = Type.GetTypeFromCLSID(CLSID_ImagingFactory);
 			IImagingFactory imagingFactory = (IImagingFactory)Activator.CreateInstance(typeImgFactory);
 			//-------------
-			string m_PathImages = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) +"\\Skins\\" + MainForm.m_PathSkin;
+			string m_PathImages = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) +"\\Skins\\" + MainForm.m_PathSkin;
 			try {
 			imagingFactory.CreateImageFromFile(m_PathImages+"\\message.box.png", out m_MessageBox);
 			imagingFactory.CreateImageFromFile(m_PathImages+"\\cancel.button.rounded.png", out m_ImgCloseButton);

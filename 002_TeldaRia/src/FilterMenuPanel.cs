@@ -85,7 +85,7 @@ namespace TeldaRia
 
             // CodeBase is the executable's path, so skins are looked up in a Skins folder beside
             // it, under the skin name from MainForm.
-            string m_Path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string m_Path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             string m_PathSkin = m_Path + "\\Skins\\" + MainForm.m_PathSkin;
 
             // If any of the three images fails to load, the user is told and the application

@@ -3,7 +3,6 @@ using TeldaRia;
 using System.Drawing;
 using System.IO;
 
-using MyTools;
 
 namespace TeldaRia
 {
@@ -72,14 +71,14 @@ namespace TeldaRia
             }
 
             // Se non ci sono immagini per i contatti carica quella vuota
-            string skinPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string skinPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             skinPath = skinPath + @"\Skins\" + MainForm.m_PathSkin + @"\null.contact.picture.png";
 
             try
             {
                 // If the placeholder image is missing it stays null, and Render uses it for any
                 // contact without a picture.
-                m_NullContactPicture = new Bitmap(skinPath);
+                m_NullContactPicture = new Bitmap(skinPath.Replace('\\', Path.DirectorySeparatorChar));
             }
             catch
             {

@@ -7,7 +7,6 @@ using Microsoft.WindowsMobile.Status;
 
 namespace TeldaRia
 {
-    public delegate void PickerEventHandler(int li_Index);
     /// <summary>
     /// A simple implementation of a listbox
     /// </summary>
@@ -81,7 +80,7 @@ namespace TeldaRia
             CreateBackBuffer();
             m_backgroundImg = null;
 
-           string sfilePath =  System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+           string sfilePath =  System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             
            string filename = sfilePath + @"\Skins\" + MainForm.m_PathSkin + @"\bg.main.task.jpg";
 
@@ -89,7 +88,7 @@ namespace TeldaRia
            // draws no background.
            try
            {
-               m_backgroundImg = new Bitmap(filename);
+               m_backgroundImg = new Bitmap(filename.Replace('\\', System.IO.Path.DirectorySeparatorChar));
            }
            catch
            {

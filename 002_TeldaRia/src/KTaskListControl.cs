@@ -155,16 +155,19 @@ namespace TeldaRia
 			// The back buffer is created here from m_Bounds, and Reset creates it again whenever
 			// the items or the size change.
 			CreateBackBuffer();					// craete surface
+            // Mono creates the window handle only later, and the loading thread of TaskListPanel calls
+            // Invoke on this control straight away.
+            MyTool.CreateHandleForInvoke(this);
 
             // load background image of itemlist
             m_backgroundImg = null;
-            string _imageFile = Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase ) 
+            string _imageFile = Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ) 
                                 + "\\Skins\\" + MainForm.m_PathSkin + "\\bg.contacts.jpg";
             // A missing or unreadable skin image is ignored, and OnPaint then skips the
             // background.
             try
             {
-                m_backgroundImg = new Bitmap( _imageFile );
+                m_backgroundImg = new Bitmap( _imageFile.Replace('\\', Path.DirectorySeparatorChar) );
             }
             catch
             { }

@@ -269,7 +269,7 @@ namespace TeldaRia
         private void Register_SMSApplication()
         {
             //Register veltetra outlook service
-            string strCurrentDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string strCurrentDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             string AppPath = strCurrentDir + "\\" + SMSClientAppName + ".exe";
 
             bool bIsEnabled;

@@ -115,7 +115,7 @@ namespace TeldaRia
             // A COM imaging factory is created from its class id, and all skin images below are
             // loaded through it.
             factory = (IImagingFactory)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E")));
-            string strSkinPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\Skins\" + MainForm.m_PathSkin;
+            string strSkinPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Skins\" + MainForm.m_PathSkin;
 
             try
             {

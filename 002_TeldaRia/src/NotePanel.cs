@@ -146,7 +146,7 @@ namespace TeldaRia
         private void LoadImageFile()
         {
             IImagingFactory imgFactory = (IImagingFactory)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E")));
-            string fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\Skins\" + MainForm.m_PathSkin;
+            string fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Skins\" + MainForm.m_PathSkin;
             try
             {
                 imgFactory.CreateImageFromFile(fileName + @"\save.button.png", out m_ImgSaveButtonUp);

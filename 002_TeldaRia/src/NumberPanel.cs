@@ -75,7 +75,7 @@ namespace TeldaRia
             backBuffer = new Bitmap(ClientSize.Width, ClientSize.Height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
             IImagingFactory MyImage = (IImagingFactory)Activator.CreateInstance(System.Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E")));
 
-            string BitPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\Skins\\" + MainForm.m_PathSkin;
+            string BitPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\Skins\\" + MainForm.m_PathSkin;
 
             tb_Number.Location = new Point(10 * MainForm.c_SCALE_TOVGA, 90 * MainForm.c_SCALE_TOVGA);
             tb_Number.Width = 180 * MainForm.c_SCALE_TOVGA;

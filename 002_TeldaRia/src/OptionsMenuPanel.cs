@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 
-using MyTools;
 
 namespace TeldaRia
 {
@@ -88,7 +87,7 @@ namespace TeldaRia
             Type factoryType = System.Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E"));
             IImagingFactory pImgFactory = (IImagingFactory)Activator.CreateInstance(factoryType);
 
-            string skinPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string skinPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             skinPath = skinPath + @"\Skins\" + MainForm.m_PathSkin;
 
             try
@@ -257,7 +256,7 @@ namespace TeldaRia
                     try
                     {
                         // Lancia l'eseguibile per l'impostazione delle path
-                        string ExeName = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\SetTaskConfig.exe";
+                        string ExeName = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + @"\SetTaskConfig.exe";
                         // A failure to start the settings program is ignored and the user stays on
                         // the task list.
                         System.Diagnostics.Process.Start(ExeName, "");
@@ -276,7 +275,7 @@ namespace TeldaRia
                     MainForm.ShowPanel(PanelName.TaskList);
                     // Hides the app by bringing the Today screen to the front after resetting to
                     // the task list.
-                    MyTools.MyTool.ShowTodayScreen();
+                    MyTool.ShowTodayScreen();
                     break;
 
                 case 4:

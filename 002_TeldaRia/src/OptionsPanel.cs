@@ -83,7 +83,7 @@ namespace TeldaRia
             Object oTmp = Activator.CreateInstance(tmp);
             imgFactory = (IImagingFactory)oTmp;
 
-            string strDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string strDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 
             //Point to the Skin's folder
             strDir += @"\Skins\" + MainForm.m_PathSkin;
@@ -306,7 +306,7 @@ namespace TeldaRia
             //Open the App config to modify the global matters
             try
             {
-                string strDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                string strDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 
                 //Point to the configTask app
                 strDir += @"\SetTaskConfig.exe"; 
@@ -322,7 +322,7 @@ namespace TeldaRia
 
         void ConfigProcess_Exited(object sender, EventArgs e)
         {
-            string strDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string strDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             strDir += @"\ConfigFile.txt"; 
 
             // Settings and strings reload only when the file's creation time differs from

@@ -119,7 +119,7 @@ namespace TeldaRia
             IImagingFactory factory = (IImagingFactory)Activator.CreateInstance(ImageFactoryType);
 
             // Skin images are read from Skins\<skin name> beside the executable.
-            string path = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\Skins\\" + MainForm.m_PathSkin;
+            string path = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\Skins\\" + MainForm.m_PathSkin;
 
             try
             {

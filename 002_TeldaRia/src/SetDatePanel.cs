@@ -90,7 +90,7 @@ namespace TeldaRia
             ));
 
             // The skin folder sits beside the executable, under Skins\<m_PathSkin>.
-            string sPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\Skins\" + MainForm.m_PathSkin;
+            string sPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Skins\" + MainForm.m_PathSkin;
             try
             {
 

@@ -88,7 +88,7 @@ namespace TeldaRia
 			RadioTextRec = new Rectangle(c_POS_RADIO_TEXT_X, c_POS_RADIO_TEXT_Y, c_POS_RADIO_TEXT_WIDTH, c_POS_RADIO_TEXT_HEIGHT);
 
 			IImagingFactory m_imgFactory = (IImagingFactory)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E")));
-			String s_skin_path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+			String s_skin_path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			string pluginPath = s_skin_path + "\\Skins\\" + MainForm.m_PathSkin;
 
 			// If any skin image fails to load, the app reports the error and exits rather than

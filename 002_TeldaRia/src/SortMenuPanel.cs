@@ -71,7 +71,7 @@ namespace TeldaRia
                 Activator.CreateInstance(
                 Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E")));
 
-            string _PathSkin = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) +
+            string _PathSkin = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) +
                 "\\Skins\\" + MainForm.m_PathSkin;
 
             try

@@ -109,7 +109,7 @@ namespace TeldaRia
             // FRAMEWORK
             IImagingFactory imageFactory = (IImagingFactory)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("{327ABDA8-072B-11D3-9D7B-0000F81EF32E}")));
             // Skin images are read from Skins\<skin name> beside the executing assembly.
-            string skinFolder = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\Skins\\" + MainForm.m_PathSkin;
+            string skinFolder = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\Skins\\" + MainForm.m_PathSkin;
 
             // If any image fails to load, the application exits after the message, so later
             // drawing can assume the images exist.

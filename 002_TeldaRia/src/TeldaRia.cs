@@ -148,6 +148,28 @@ namespace TeldaRia
 
 
 	/// <summary>
+	/// The imaging factory of Windows CE. Only CreateImageFromFile is called; the methods follow
+	/// the vtable order, like IImage.
+	/// </summary>
+	[ComImport]
+	[Guid("327ABDA7-072B-11D3-9D7B-0000F81EF32E")]
+	[ComVisible(true)]
+	[InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+	public interface IImagingFactory
+	{
+		void CreateImageFromStream();
+		void CreateImageFromFile([MarshalAs(UnmanagedType.LPWStr)] string filename, out IImage image);
+	}
+
+	/// <summary>
+	/// Four bytes wide, so the native layouts of ImageInfo and BitmapData hold.
+	/// </summary>
+	public enum PixelFormatID : int
+	{
+		PixelFormatUndefined = 0
+	}
+
+	/// <summary>
 	/// The layout must match the native structure. Stride is signed because it is negative for
 	/// bottom-up bitmaps.
 	/// </summary>
@@ -184,5 +206,5 @@ namespace TeldaRia
 	/// The picker passes the chosen index as a boxed int in sender.
 	/// </summary>
 	public delegate void PickerEventHandler(Object sender);
-    public delegate void TaskStatusEventHandler(Object[] sender);       
+    public delegate void TaskStatusEventHandler(params Object[] sender);       
 }

@@ -49,6 +49,22 @@ namespace TeldaRia
 
        
 
+        /// <summary>
+        /// Creates the window handle at once, so that a loading thread can Invoke on the control
+        /// before it is shown. Mono leaves such a window outside a parent that has no window yet,
+        /// so the control is added to its parent again once the parent has one.
+        /// </summary>
+        public static void CreateHandleForInvoke(Control control)
+        {
+            IntPtr handle = control.Handle;
+            control.ParentChanged += delegate
+            {
+                Control parent = control.Parent;
+                if (parent != null && !parent.IsHandleCreated)
+                    parent.HandleCreated += delegate { parent.Controls.Remove(control); parent.Controls.Add(control); };
+            };
+        }
+
         public static void SendKey(byte key)
         {
             // key down event
@@ -66,7 +82,7 @@ namespace TeldaRia
         {
             try
             {
-                string fileNameConfig = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+                string fileNameConfig = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 fileNameConfig += "\\UserCategories.txt";
 
                 FileStream sFile = new FileStream(fileNameConfig, FileMode.Create);
@@ -99,7 +115,7 @@ namespace TeldaRia
 
             try
             {
-                string fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+                string fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 fileName += "\\UserCategories.txt";
                 if (File.Exists(fileName))
                 {
@@ -250,12 +266,12 @@ namespace TeldaRia
         public static Bitmap LoadBitmap(string skin, string name)
         {
             String pathBitmap;
-            pathBitmap = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            pathBitmap = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             pathBitmap += "\\Skins\\" + skin + "\\" + name;
 
             if (File.Exists(pathBitmap))
             {
-                return new Bitmap(pathBitmap);
+                return new Bitmap(pathBitmap.Replace('\\', Path.DirectorySeparatorChar));
 
             }
             return null;
@@ -271,7 +287,7 @@ namespace TeldaRia
         /// </summary>
         public static void LoadSetupFile()
         {
-            string fileNameConfig = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string fileNameConfig = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             fileNameConfig += "\\ConfigFile.txt";
 
             if (File.Exists(fileNameConfig))
@@ -296,7 +312,7 @@ namespace TeldaRia
         public static void LoadResStrings()
         {
             //i parametri che contengono lo stringhe di sistem vengono caricati dal file 
-            string fileNameConfig = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string fileNameConfig = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             fileNameConfig += "\\Languages\\"+MainForm.m_FileLanguage;
 
             if (File.Exists(fileNameConfig))
@@ -321,7 +337,7 @@ namespace TeldaRia
         public static void LoadSkinColors()
         {
             //i colori di sistem vengono caricati dal file Settings della skin corrente
-            string fileNameConfig = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string fileNameConfig = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             fileNameConfig += "\\Skins\\" + MainForm.m_PathSkin + "\\Settings.txt";
 
             if (File.Exists(fileNameConfig))
@@ -744,7 +760,7 @@ namespace TeldaRia
         public static String LoadKey()
         {
             String fileNameConfig;
-            fileNameConfig = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            fileNameConfig = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             fileNameConfig = fileNameConfig + "\\License.txt";
 
             if (File.Exists(fileNameConfig))
