@@ -202,6 +202,43 @@ namespace TeldaRia.Tests
             return text;
         }
 
+        /// <summary>Registers the TaltaRix launcher as TeldaRia's MainForm_Load does, at install.</summary>
+        public static void RegisterTaltaRix()
+        {
+            object mainForm = FormatterServices.GetUninitializedObject(typeof(MainForm));
+            typeof(MainForm).GetMethod("Register_SMSApplication", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mainForm, null);
+        }
+
+        /// <summary>Sends a message as the phone with the given number does.</summary>
+        public static void Send(string from, string to, string body)
+        {
+            Environment.SetEnvironmentVariable("WINDOWSMOBILE_NUMBER", from);
+            new SmsMessage(to, body).Send();
+        }
+
+        /// <summary>The messages in the SMS folder, each as To, From and Body.</summary>
+        public static List<string[]> Messages()
+        {
+            List<string[]> messages = new List<string[]>();
+            string dir = Path.Combine(Environment.GetEnvironmentVariable("WINDOWSMOBILE_DIR"), "sms");
+            if (!Directory.Exists(dir))
+                return messages;
+            string[] files = Directory.GetFiles(dir, "*.sms");
+            Array.Sort(files, StringComparer.Ordinal);
+            foreach (string file in files)
+            {
+                string[] m = new string[3];
+                foreach (string line in File.ReadAllLines(file))
+                {
+                    if (line.StartsWith("To=")) m[0] = line.Substring(3);
+                    if (line.StartsWith("From=")) m[1] = line.Substring(5);
+                    if (line.StartsWith("Body=")) m[2] = line.Substring(5);
+                }
+                messages.Add(m);
+            }
+            return messages;
+        }
+
         public static Task AddTask(string subject, DateTime due, string category)
         {
             Task t = new OutlookSession().Tasks.Items.AddNew();

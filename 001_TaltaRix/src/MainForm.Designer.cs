@@ -4,6 +4,7 @@ namespace TaltaRix
     {
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.PictureBox pbBackground;
+        private System.Windows.Forms.Button bt_Close;
 
         /// <summary>
         /// Clean up any resources being used.
@@ -27,6 +28,7 @@ namespace TaltaRix
         private void InitializeComponent()
         {
             this.pbBackground = new System.Windows.Forms.PictureBox();
+            this.bt_Close = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // pbBackground
@@ -36,12 +38,20 @@ namespace TaltaRix
             this.pbBackground.Name = "pbBackground";
             this.pbBackground.Size = new System.Drawing.Size(240, 320);
             // 
+            // bt_Close
+            // 
+            this.bt_Close.Location = new System.Drawing.Point(83, 255);
+            this.bt_Close.Name = "bt_Close";
+            this.bt_Close.Size = new System.Drawing.Size(74, 30);
+            this.bt_Close.Click += new System.EventHandler(this.bt_Close_Click);
+            // 
             // MainForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
             this.ClientSize = new System.Drawing.Size(240, 320);
+            this.Controls.Add(this.bt_Close);
             this.Controls.Add(this.pbBackground);
             this.Location = new System.Drawing.Point(0, 0);
             this.Name = "MainForm";

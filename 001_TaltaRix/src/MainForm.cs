@@ -77,6 +77,8 @@ namespace TaltaRix
         {
             // load background image
             pbBackground.Image = MyTool.LoadBitmap(PathSkin, "bg.invitation.jpg");
+            bt_Close.Text = m_CloseButton;
+            bt_Close.Top = m_ButtonPosY;
             // create SMS interceptor
             Register_SMSApplication();
         }

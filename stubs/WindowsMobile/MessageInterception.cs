@@ -50,6 +50,8 @@ namespace Microsoft.WindowsMobile.PocketOutlook.MessageInterception
         private MessageInterceptorEventHandler m_received;
         private System.Windows.Forms.Timer m_formTimer;
         private System.Threading.Timer m_threadTimer;
+        private string m_number = Device.Setting("WINDOWSMOBILE_NUMBER", "");
+        private string m_smsFolder = SmsMessage.Folder();
 
         public MessageCondition MessageCondition;
 
@@ -119,8 +121,7 @@ namespace Microsoft.WindowsMobile.PocketOutlook.MessageInterception
         {
             if (m_received == null || MessageCondition == null)
                 return;
-            string number = Device.Setting("WINDOWSMOBILE_NUMBER", "");
-            string[] files = Directory.GetFiles(SmsMessage.Folder(), "*.sms");
+            string[] files = Directory.GetFiles(m_smsFolder, "*.sms");
             Array.Sort(files, StringComparer.Ordinal);
             foreach (string file in files)
             {
@@ -133,7 +134,7 @@ namespace Microsoft.WindowsMobile.PocketOutlook.MessageInterception
                 {
                     continue;
                 }
-                if ((number != "" && message.To != number) || !MessageCondition.Meets(message))
+                if ((m_number != "" && message.To != m_number) || !MessageCondition.Meets(message))
                     continue;
                 if (m_action == InterceptionAction.NotifyAndDelete)
                     File.Delete(file);
