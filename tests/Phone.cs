@@ -71,6 +71,8 @@ namespace TeldaRia.Tests
             MainPanel.TaskToModify = null;
             typeof(MainPanel).GetField("m_CategoriesPanelLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             ContactsPanel.SendTo = null;
+            // CheckLicenseCode, which the tests start behind, sets the version shown by About.
+            MainForm.AppVersion = typeof(MainForm).Assembly.GetName().Version.ToString();
             Form form = new Form();
             form.FormBorderStyle = FormBorderStyle.None;
             form.StartPosition = FormStartPosition.Manual;
@@ -163,7 +165,37 @@ namespace TeldaRia.Tests
                 Mouse(control, "OnMouseMove", x, at);
             Mouse(control, "OnMouseMove", x, toY);
             Mouse(control, "OnMouseUp", x, toY);
-            Pump(300);
+            Pump(50);
+        }
+
+        /// <summary>Turns a picker wheel to the top, then down until real item 'item' is in the centre.</summary>
+        public static void TurnTo(KListControl wheel, int item)
+        {
+            int h = wheel.ItemHeight;
+            for (int i = 0; i < 9; i++)
+                Drag(wheel, 10, 10, 10 + 4 * h);
+            for (int left = item; left > 0; left -= 4)
+                Drag(wheel, 10, 10 + 4 * h, 10 + 4 * h - Math.Min(4, left) * h);
+        }
+
+        /// <summary>Taps the centre of a skinned button, a MyTransparentButton field of the panel.</summary>
+        public static void TapButton(Control panel, string button)
+        {
+            System.Drawing.Rectangle b = ((MyTransparentButton)Field(panel.GetType(), panel, button)).Bounds;
+            Tap(panel, b.Left + b.Width / 2, b.Top + b.Height / 2);
+        }
+
+        /// <summary>Taps the middle of visible row 'row' of a list control.</summary>
+        public static void TapRow(Control list, int row)
+        {
+            int h = (int)list.GetType().GetProperty("ItemHeight").GetValue(list, null);
+            Tap(list, 40, row * h + h / 2);
+        }
+
+        /// <summary>A private or static control of a panel type, such as its list.</summary>
+        public static T Control<T>(Type panel, object target, string name)
+        {
+            return (T)Field(panel, target, name);
         }
 
         static void Mouse(Control control, string handler, int x, int y)

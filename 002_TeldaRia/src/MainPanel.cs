@@ -247,6 +247,15 @@ namespace TeldaRia
             ab_CancelButton.ButtonReleased += new EventHandler(ab_CancelButton_Click);
             ButtonContainer.Add(ab_CancelButton);
 
+            ab_MenuButton = new MyTransparentButton();
+            ab_MenuButton.Size(148, MainForm.m_ButtonPosY, 36, 36);
+            ab_MenuButton.ImageUp = m_ImgMenuButtonUp;
+            ab_MenuButton.ImageDown = m_ImgMenuButtonDown;
+            ab_MenuButton.ScaleToVGA = MainForm.c_SCALE_TOVGA;
+            ab_MenuButton.SetType = MyTransparentButton.ButtonType.Menu;
+            ab_MenuButton.ButtonReleased += new EventHandler(ab_MenuButton_Click);
+            ButtonContainer.Add(ab_MenuButton);
+
             ab_SIPButton = new MyTransparentButton();
             ab_SIPButton.Size(198, c_POS_SIP_Y, 29, 28);
             ab_SIPButton.ImageUp = m_ImgSIPButtonUp;
@@ -1052,7 +1061,7 @@ namespace TeldaRia
                 case 4: // every year
                     t.RecurrencePattern.RecurrenceType = Microsoft.WindowsMobile.PocketOutlook.RecurrenceType.Yearly;
                     t.RecurrencePattern.DayOfMonth = MainForm.m_StartDay;
-                    t.RecurrencePattern.MonthOfYear = (Microsoft.WindowsMobile.PocketOutlook.Month)(MainForm.m_StartMonth + 1);
+                    t.RecurrencePattern.MonthOfYear = (Microsoft.WindowsMobile.PocketOutlook.Month)MainForm.m_StartMonth;
                     t.RecurrencePattern.NoEndDate = true;
                     break;
 
