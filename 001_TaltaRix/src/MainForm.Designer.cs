@@ -53,6 +53,8 @@ namespace TaltaRix
             this.ClientSize = new System.Drawing.Size(240, 320);
             this.Controls.Add(this.bt_Close);
             this.Controls.Add(this.pbBackground);
+            // Mono places the window itself unless told to use Location, as the phone does.
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Location = new System.Drawing.Point(0, 0);
             this.Name = "MainForm";
             this.Text = "VeltetraSmsProc";

@@ -32,8 +32,9 @@ namespace TaltaRix
         public static Bitmap LoadBitmap(string skin, string name)
         {
             string pathBitmap = Folder + "\\Skins\\" + skin + "\\" + name;
+            // A 32-bit copy, since libgdiplus draws no 24-bit image (a JPEG) straight onto an X window.
             if (File.Exists(pathBitmap))
-                return new Bitmap(pathBitmap.Replace('\\', Path.DirectorySeparatorChar));
+                return new Bitmap(new Bitmap(pathBitmap.Replace('\\', Path.DirectorySeparatorChar)));
             return null;
         }
 

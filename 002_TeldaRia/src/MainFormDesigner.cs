@@ -43,6 +43,8 @@ namespace TeldaRia
 			this.AutoScroll = true;
 			this.BackColor = System.Drawing.Color.Gainsboro;
 			this.ClientSize = new System.Drawing.Size(240, 320);
+			// Mono places the window itself unless told to use Location, as the phone does.
+			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			this.Location = new System.Drawing.Point(0, 0);
 			this.Name = "MainForm";
 			this.Text = "TeldaRia";
