@@ -18,8 +18,7 @@ namespace TaltaRix
 
         public SmsPanel()
         {
-            this.Location = new Point(0, 0);
-            this.Size = new Size(MainForm.ScreenWidth, MainForm.ScreenHeight);
+            this.Dock = DockStyle.Fill;
             this.BackColor = Color.DarkSlateGray;
             this.BackgroundImage = MyTool.LoadBitmap(MainForm.PathSkin, "bg.invitation.jpg");
             this.BackgroundImageLayout = ImageLayout.Stretch;
@@ -34,7 +33,7 @@ namespace TaltaRix
         {
             Label label = new Label();
             label.Location = new Point(10, y);
-            label.Size = new Size(this.Width - 20, height);
+            label.Size = new Size(220, height);
             label.Font = font;
             label.ForeColor = Color.White;
             label.BackColor = Color.Transparent;
