@@ -85,6 +85,9 @@ namespace TeldaRia.Tests
                 Assert.Equal((int)PanelName.SetDate, MainForm.m_PanelNumber);
                 // The selector starts on the due date; a tap on "Start" above it turns it there.
                 Phone.TapRow(Wheel(typeof(SetDatePanel), "k_StartEndList"), 1);
+                // With no start date the wheels are off and do not pick.
+                Phone.TurnTo(Wheel(typeof(SetDatePanel), "k_DaysList"), 0);
+                Assert.Equal(DateTime.Today.Day, Wheel(typeof(SetDatePanel), "k_DaysList").ListIndex);
                 Phone.TapButton(MainForm.formSetDate, "ab_SetStartButton");
                 Phone.TurnTo(Wheel(typeof(SetDatePanel), "k_DaysList"), 9);
                 Phone.TurnTo(Wheel(typeof(SetDatePanel), "k_MonthList"), 7);
