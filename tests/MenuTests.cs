@@ -88,21 +88,15 @@ namespace TeldaRia.Tests
                     Phone.Answer("Yes", delegate { Phone.TapButton(MainForm.formTaskList, "ab_CancelButton"); });
                     Assert.Equal(new object[] { CloseReason.ApplicationExitCall }, reasons.ToArray());
 
-                    MethodTap(MainForm.formTaskList, "OnMouseDown");
+                    Phone.Mouse(MainForm.formTaskList, "OnMouseDown", 211, MainForm.m_ButtonPosY + 18);
                     Phone.Pump(1700);
-                    Assert.Null(Phone.Answer("Yes", delegate { MethodTap(MainForm.formTaskList, "OnMouseUp"); }));
+                    Assert.Null(Phone.Answer("Yes", delegate { Phone.Mouse(MainForm.formTaskList, "OnMouseUp", 211, MainForm.m_ButtonPosY + 18); }));
                 }
                 finally
                 {
                     foreach (Form f in forms) f.FormClosing -= keepOpen;
                 }
             });
-        }
-
-        static void MethodTap(Control panel, string handler)
-        {
-            typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(panel, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 211, MainForm.m_ButtonPosY + 18, 0) });
         }
 
         static string Registration(string key)

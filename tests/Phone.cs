@@ -198,7 +198,7 @@ namespace TeldaRia.Tests
             return (T)Field(panel, target, name);
         }
 
-        static void Mouse(Control control, string handler, int x, int y)
+        public static void Mouse(Control control, string handler, int x, int y)
         {
             MethodInfo m = typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
             m.Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });

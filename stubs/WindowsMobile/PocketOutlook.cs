@@ -286,7 +286,6 @@ namespace Microsoft.WindowsMobile.PocketOutlook
     {
         public string To;
         public string Body;
-        internal string File;
 
         public SmsMessage(string to, string body)
         {
@@ -327,7 +326,6 @@ namespace Microsoft.WindowsMobile.PocketOutlook
             Dictionary<string, string> r = Device.ReadRecord(file);
             SmsMessage m = new SmsMessage(r["To"], r["Body"]);
             m.From = new Recipient(r["From"]);
-            m.File = file;
             return m;
         }
     }
