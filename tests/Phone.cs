@@ -234,13 +234,6 @@ namespace TeldaRia.Tests
             return text;
         }
 
-        /// <summary>Registers the TaltaRix launcher as TeldaRia's MainForm_Load does, at install.</summary>
-        public static void RegisterTaltaRix()
-        {
-            object mainForm = FormatterServices.GetUninitializedObject(typeof(MainForm));
-            typeof(MainForm).GetMethod("Register_SMSApplication", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mainForm, null);
-        }
-
         /// <summary>Sends a message as the phone with the given number does.</summary>
         public static void Send(string from, string to, string body)
         {

@@ -27,7 +27,6 @@ namespace TeldaRia.Tests
         /// <summary>TaltaRix started on the phone with that number, as its Main does.</summary>
         static TaltaRix.MainForm StartTaltaRix(string number)
         {
-            Phone.RegisterTaltaRix();
             Environment.SetEnvironmentVariable("WINDOWSMOBILE_NUMBER", number);
             TaltaRix.MainForm form = new TaltaRix.MainForm();
             form.Show();

@@ -100,7 +100,7 @@ namespace TaltaRix
             {
                 // Set SMS action 
                 SMSInterceptor = new MessageInterceptor(InterceptionAction.NotifyAndDelete, true);
-                SMSInterceptor.MessageCondition = new MessageCondition(MessageProperty.Body, MessagePropertyComparisonType.StartsWith, "I:", false);
+                SMSInterceptor.MessageCondition = new MessageCondition(MessageProperty.Body, MessagePropertyComparisonType.StartsWith, "T:", false);
                 SMSInterceptor.EnableApplicationLauncher(appName, path);
             }
             // define method for interception
