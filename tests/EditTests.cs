@@ -91,26 +91,31 @@ namespace TeldaRia.Tests
                 Phone.TapButton(MainForm.formSetDate, "ab_SetStartButton");
                 Phone.TurnTo(Wheel(typeof(SetDatePanel), "k_DaysList"), 9);
                 Phone.TurnTo(Wheel(typeof(SetDatePanel), "k_MonthList"), 7);
-                Phone.TurnTo(Wheel(typeof(SetDatePanel), "k_YearList"), 3);
+                Phone.TurnTo(Wheel(typeof(SetDatePanel), "k_YearList"), 18);
                 Phone.TapButton(MainForm.formSetDate, "ab_SaveButton");
                 Assert.Equal((int)PanelName.Main, MainForm.m_PanelNumber);
-                Assert.Equal("Fri 10 Aug 2012", MainPanel.itemSetDateTime.Param1);
+                Assert.Equal("Tue 10 Aug 2027", MainPanel.itemSetDateTime.Param1);
                 Task t = SaveTask();
-                Assert.Equal(new DateTime(2012, 8, 10), t.StartDate);
+                Assert.Equal(new DateTime(2027, 8, 10), t.StartDate);
                 Assert.Equal(DateTime.Today, t.DueDate);
             });
         }
 
         [Fact]
-        public void ImpossibleDateShowsError()
+        public void ImpossibleDateShowsErrorAndSaveKeepsTheLastValidDate()
         {
             Phone.Run(delegate
             {
                 AddTask("Sow beans");
                 OpenMainItem(0);
+                Phone.TurnTo(Wheel(typeof(SetDatePanel), "k_MonthList"), 0);
                 Phone.TurnTo(Wheel(typeof(SetDatePanel), "k_DaysList"), 30);
                 Phone.TurnTo(Wheel(typeof(SetDatePanel), "k_MonthList"), 3);
                 Assert.Equal(MainForm.m_MsgErrDate, MainForm.m_DueDateParam);
+                Phone.TapButton(MainForm.formSetDate, "ab_SaveButton");
+                DateTime lastValid = new DateTime(DateTime.Today.Year, 1, 31);
+                Assert.EndsWith(" 31 Jan " + lastValid.Year, MainPanel.itemSetDateTime.Param2);
+                Assert.Equal(lastValid, SaveTask().DueDate);
             });
         }
 
@@ -159,6 +164,53 @@ namespace TeldaRia.Tests
         }
 
         [Fact]
+        public void RepeatNeverEndsAStoredRepeat()
+        {
+            Phone.Run(delegate
+            {
+                Task stored = Phone.AddTask("Feed the fish", new DateTime(2026, 12, 20), "");
+                stored.RecurrencePattern.RecurrenceType = RecurrenceType.Daily;
+                stored.Update();
+                Phone.StartTeldaRia();
+                Menu(0, 4, null);
+                OpenMainItem(2);
+                Phone.TapRow(Phone.Control<KRadioControl>(typeof(RepeatPanel), null, "k_RadioList"), 0);
+                Phone.TapButton(MainForm.formRepeat, "ab_SaveButton");
+                Assert.Equal(RecurrenceType.NoRecurrence, SaveTask().RecurrencePattern.RecurrenceType);
+            });
+        }
+
+        /// <summary>The colour in the middle of the radio image of a shown row of an option list.</summary>
+        static int Radio(KRadioControl list, int row)
+        {
+            list.Refresh();
+            System.Drawing.Bitmap shown = (System.Drawing.Bitmap)Phone.Field(typeof(KScrollControl), list, "m_backBufferBitmap");
+            int h = list.ItemHeight;
+            return shown.GetPixel(list.ItemWidth - 15 - h / 3, row * h - (int)Phone.Field(typeof(KScrollControl), list, "m_yOffset") + h / 2).ToArgb();
+        }
+
+        [Fact]
+        public void OptionListsShowTheCheckedRowApart()
+        {
+            Phone.Run(delegate
+            {
+                AddTask("Feed the fish");
+                OpenMainItem(2);
+                KRadioControl list = Phone.Control<KRadioControl>(typeof(RepeatPanel), null, "k_RadioList");
+                Assert.NotEqual(Radio(list, 0), Radio(list, 1));
+                Phone.TapButton(MainForm.formRepeat, "ab_CancelButton");
+                OpenMainItem(3);
+                list = Phone.Control<KRadioControl>(typeof(CategoriesPanel), null, "k_RadioList");
+                Assert.NotEqual(Radio(list, 0), Radio(list, 1));
+                Phone.TapButton(MainForm.formCategories, "ab_CancelButton");
+                Phone.TapButton(MainForm.formMain, "ab_CancelButton");
+                Phone.TapButton(MainForm.formTaskList, "ab_SortButton");
+                list = Phone.Control<KRadioControl>(typeof(SortMenuPanel), null, "k_RadioList");
+                Assert.NotEqual(Radio(list, 1), Radio(list, 0));
+            });
+        }
+
+        [Fact]
         public void CategoryIsSavedAndTheFirstMeansNone()
         {
             foreach (int row in new[] { 2, 0 })
@@ -181,9 +233,14 @@ namespace TeldaRia.Tests
             {
                 AddTask("Rake leaves");
                 OpenMainItem(3);
-                Phone.Control<TextBox>(typeof(CategoriesPanel), MainForm.formCategories, "tb_NewCategory").Text = "Garden";
-                Phone.TapButton(MainForm.formCategories, "ab_AddButton");
                 KRadioControl list = Phone.Control<KRadioControl>(typeof(CategoriesPanel), null, "k_RadioList");
+                TextBox name = Phone.Control<TextBox>(typeof(CategoriesPanel), MainForm.formCategories, "tb_NewCategory");
+                // Focus clears the box; Add with nothing typed adds nothing.
+                name.Text = "";
+                Phone.TapButton(MainForm.formCategories, "ab_AddButton");
+                Assert.Equal(6, list.m_items.Count);
+                name.Text = "Garden";
+                Phone.TapButton(MainForm.formCategories, "ab_AddButton");
                 Assert.Equal("Garden", list.m_items[list.m_items.Count - 1].Text);
                 Assert.Equal(new[] { "Garden" }, File.ReadAllLines(Path.Combine(Phone.Bin, "UserCategories.txt")));
                 Phone.StartTeldaRia();
@@ -199,7 +256,8 @@ namespace TeldaRia.Tests
             {
                 AddTask("Call mum");
                 OpenMainItem(4);
-                // The reminder panel opens with its switch on.
+                // The reminder panel opens with its switch as stored: off for a new task.
+                Phone.TapButton(MainForm.formAlarm, "ab_SetAlarmButton");
                 Phone.TurnTo(Wheel(typeof(AlarmPanel), "k_DaysList"), 9);
                 Phone.TurnTo(Wheel(typeof(AlarmPanel), "k_MonthList"), 2);
                 Phone.TurnTo(Wheel(typeof(AlarmPanel), "k_YearList"), 6);
@@ -207,9 +265,43 @@ namespace TeldaRia.Tests
                 Phone.TurnTo(Wheel(typeof(AlarmPanel), "k_MinList"), 7);
                 Phone.TapButton(MainForm.formAlarm, "ab_SaveButton");
                 Assert.Equal("10/3/2015, 14:35", MainPanel.itemSetAlarm.Param1);
+                // Opened again, it is on; an impossible date then keeps the last valid one.
+                OpenMainItem(4);
+                Phone.TurnTo(Wheel(typeof(AlarmPanel), "k_DaysList"), 30);
+                Phone.TurnTo(Wheel(typeof(AlarmPanel), "k_MonthList"), 3);
+                Assert.Equal(MainForm.m_MsgErrDate, MainForm.m_DateParam);
+                Phone.TapButton(MainForm.formAlarm, "ab_SaveButton");
+                Assert.Equal("31/1/2015, 14:35", MainPanel.itemSetAlarm.Param1);
                 Task t = SaveTask();
                 Assert.True(t.ReminderSet);
-                Assert.Equal(new DateTime(2015, 3, 10, 14, 35, 0), t.ReminderTime);
+                Assert.Equal(new DateTime(2015, 1, 31, 14, 35, 0), t.ReminderTime);
+            });
+        }
+
+        [Fact]
+        public void ReminderSwitchKeepsTheStoredStateUntilSave()
+        {
+            Phone.Run(delegate
+            {
+                Task stored = Phone.AddTask("Call mum", new DateTime(2026, 12, 20), "");
+                Phone.StartTeldaRia();
+                Menu(0, 4, null);
+                OpenMainItem(4);
+                Phone.TapButton(MainForm.formAlarm, "ab_SaveButton");
+                Assert.Equal(MainForm.m_AlarmTextNoAlarm, MainPanel.itemSetAlarm.Param1);
+                Assert.False(SaveTask().ReminderSet);
+
+                stored = Assert.Single(Phone.StoredTasks());
+                stored.ReminderSet = true;
+                stored.ReminderTime = new DateTime(2026, 12, 19, 9, 5, 0);
+                stored.Update();
+                Phone.StartTeldaRia();
+                Menu(0, 4, null);
+                OpenMainItem(4);
+                Phone.TapButton(MainForm.formAlarm, "ab_SetAlarmButton");
+                Phone.TapButton(MainForm.formAlarm, "ab_CancelButton");
+                Assert.Equal("19/12/2026, 9:05", MainPanel.itemSetAlarm.Param1);
+                Assert.True(SaveTask().ReminderSet);
             });
         }
 

@@ -48,9 +48,9 @@ namespace TeldaRia.Tests
             });
         }
 
-        static void Store(string subject, int due, int start, Importance importance, bool complete)
+        static void Store(string subject, int due, int start, Importance importance, bool complete, string category)
         {
-            Task t = Phone.AddTask(subject, new DateTime(2026, 12, due), "");
+            Task t = Phone.AddTask(subject, new DateTime(2026, 12, due), category);
             t.StartDate = new DateTime(2026, 12, start);
             t.Importance = importance;
             t.Complete = complete;
@@ -62,9 +62,9 @@ namespace TeldaRia.Tests
         {
             Phone.Run(delegate
             {
-                Store("b-apple", 20, 10, Importance.Low, false);
-                Store("c-cherry", 10, 30, Importance.High, true);
-                Store("a-banana", 30, 20, Importance.Normal, false);
+                Store("b-apple", 20, 10, Importance.Low, false, "Personal");
+                Store("c-cherry", 10, 30, Importance.High, true, "Business");
+                Store("a-banana", 30, 20, Importance.Normal, false, "");
                 Phone.StartTeldaRia();
                 string[][] orders =
                 {
@@ -73,8 +73,9 @@ namespace TeldaRia.Tests
                     new[] { "b-apple", "a-banana", "c-cherry" },   // start date
                     new[] { "a-banana", "b-apple", "c-cherry" },   // subject
                     new[] { "c-cherry", "a-banana", "b-apple" },   // priority: high first
+                    new[] { "a-banana", "c-cherry", "b-apple" },   // category
                 };
-                for (int option = 4; option >= 0; option--)
+                for (int option = 5; option >= 0; option--)
                 {
                     Phone.TapButton(MainForm.formTaskList, "ab_SortButton");
                     Assert.Equal((int)PanelName.SortMenu, MainForm.m_PanelNumber);

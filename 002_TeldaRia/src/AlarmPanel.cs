@@ -287,7 +287,7 @@ namespace TeldaRia
             k_YearList.BeginUpdate();
             k_YearList.AddItem(" ");
             k_YearList.AddItem(" ");
-            for (int i = 2009; i <= 2015; i++)
+            for (int i = 2009; i <= DateTime.Today.Year + 6; i++)
             {
                 k_YearList.AddItem(Convert.ToString(i));
             }
@@ -500,7 +500,7 @@ namespace TeldaRia
         {
 	    bool bDateIsValid = true;
 
-	    // The year wheel holds 2009 to 2015, so adding 2008 to the index turns index 1 into 2009.
+	    // The year wheel starts at 2009, so adding 2008 to the index turns index 1 into 2009.
 	    // Day and month indexes are used directly as day 1-31 and month 1-12.
 	    bDateIsValid = CheckDate(k_DaysList.ListIndex, k_MonthList.ListIndex, k_YearList.ListIndex + 2008);
 
@@ -582,6 +582,11 @@ namespace TeldaRia
             strMinute += Convert.ToString(otto);
      	    MainForm.m_AlarmTimeParam = Convert.ToString(m_TempHour) + ":" + strMinute;
 
+            // The switch opens as it was saved: the click flips it to the stored state and sets
+            // its image and the wheels to match.
+            m_TempAlarmSetON = !MainForm.m_AlarmSetON;
+            ab_SetAlarm_Click(this, EventArgs.Empty);
+
             Invalidate();
         }
 
@@ -592,9 +597,6 @@ namespace TeldaRia
             if (m_TempAlarmSetON == false)
             {
                 ab_SetAlarmButton.ImageUp = m_ImgSetAlarmButtonOFF;
-                // Switching off rewrites the main panel text at once, before Save or Cancel.
-                // Switching back on does not restore that text.
-                MainPanel.itemSetAlarm.Param1 = MainForm.m_AlarmTextNoAlarm;
                 // Disabling the wheels keeps the date from changing while the alarm is off. The
                 // stored date is kept and still saved.
                 k_DaysList.Enabled = false;
@@ -631,7 +633,7 @@ namespace TeldaRia
 	    if (m_TempAlarmSetON == true) 
 	    {               
 		    //update settings value
-		    MainPanel.itemSetAlarm.Param1 = m_TempDay.ToString() + "/" + m_TempMonth.ToString() + "/" + m_TempYear.ToString() + ", " +  MainForm.m_AlarmTimeParam;
+		    MainPanel.itemSetAlarm.Param1 = m_TempDay.ToString() + "/" + m_TempMonth.ToString() + "/" + m_TempYear.ToString() + ", " +  m_TempHour + ":" + m_TempMin.ToString("00");
 	    }
 	    else
 	    {

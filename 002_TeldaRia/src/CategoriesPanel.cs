@@ -191,7 +191,7 @@ namespace TeldaRia
             {
                 imgFactory.CreateImageFromFile(fileName + @"\icon.categories.png", out m_ImgRadioIcon);
                 imgFactory.CreateImageFromFile(fileName + @"\radio.selected.png", out m_ImgRadio_ON);
-                imgFactory.CreateImageFromFile(fileName + @"\radio.selected.png", out m_ImgRadio_OFF);
+                imgFactory.CreateImageFromFile(fileName + @"\radio.off.png", out m_ImgRadio_OFF);
                 imgFactory.CreateImageFromFile(fileName + @"\save.button.png", out m_ImgSaveButtonUp);
                 imgFactory.CreateImageFromFile(fileName + @"\save.button.over.png", out m_ImgSaveButtonDown);
                 imgFactory.CreateImageFromFile(fileName + @"\cancel.button.png", out m_ImgCancelButtonUp);
@@ -379,8 +379,8 @@ namespace TeldaRia
 
         private void ab_AddButton_Click(object sender, EventArgs e)
         {
-            // Placeholder text means nothing was typed, so nothing is added.
-            if (tb_NewCategory.Text == MainForm.m_NewCategory)
+            // Placeholder text or an empty box means nothing was typed, so nothing is added.
+            if (tb_NewCategory.Text == MainForm.m_NewCategory || tb_NewCategory.Text == "")
                 return;
             // The selection is saved before Clear so it can be restored after the reload. The new
             // item goes at the end, so earlier indices stay valid.

@@ -538,6 +538,8 @@ namespace TeldaRia
             }
             catch (SmsException ex)
             {
+                System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
+                System.Windows.Forms.Cursor.Hide();
                 txtResult = ex.Message;
             }
 
@@ -556,11 +558,10 @@ namespace TeldaRia
         {
             taskShowing.Subject = MainPanel.tb_Subject.Text;
 
-            // Month values are stored starting from zero, so 1 is added; a stored month of 0 gives
-            // January.
-            taskShowing.StartDate = new DateTime(MainForm.m_StartYear, MainForm.m_StartMonth + 1, MainForm.m_StartDay);
+            // Month values are stored from 1 to 12, like DateTime.Month.
+            taskShowing.StartDate = new DateTime(MainForm.m_StartYear, MainForm.m_StartMonth, MainForm.m_StartDay);
 
-            taskShowing.DueDate = new DateTime(MainForm.m_EndYear, MainForm.m_EndMonth + 1, MainForm.m_EndDay);
+            taskShowing.DueDate = new DateTime(MainForm.m_EndYear, MainForm.m_EndMonth, MainForm.m_EndDay);
         }
     }
 }

@@ -76,8 +76,8 @@ namespace TeldaRia
 
             try
             {
-                // If the placeholder image is missing it stays null, and Render uses it for any
-                // contact without a picture.
+                // If the placeholder image is missing it stays null, and Render then draws no
+                // picture for a contact without one.
                 m_NullContactPicture = new Bitmap(skinPath.Replace('\\', Path.DirectorySeparatorChar));
             }
             catch
@@ -180,7 +180,7 @@ namespace TeldaRia
 
                 g.DrawImage(m_ContactPicture, rectDest, rectSource, GraphicsUnit.Pixel);
             }
-            else
+            else if (m_NullContactPicture != null)
             {
                 Rectangle rectDest = new Rectangle(bounds.Left,
                                                    bounds.Top + 1,

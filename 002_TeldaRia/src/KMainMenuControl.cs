@@ -328,17 +328,20 @@ namespace TeldaRia
             {
                 m_yOffset -= remainder;
             }
+            // At the bottom a row boundary can lie past the last offset, so the snap is clipped.
+            ClipScrollPosition();
 
             m_timer.Enabled = false;
 
         }
         /// <summary>
-        /// Keeps m_yOffset between 0 and Count*m_itemHeight - m_Bounds.Height. Reaching either edge
-        /// also ends inertia by zeroing velocity and stopping the timer.
+        /// Keeps m_yOffset between 0 and Count*m_itemHeight - m_Bounds.Height, and at 0 when the
+        /// rows fit in the view. Reaching either edge also ends inertia by zeroing velocity and
+        /// stopping the timer.
         /// </summary>
         private void ClipScrollPosition()
         {
-            if (m_yOffset < 0)
+            if (m_yOffset < 0 || m_items.Count * m_itemHeight <= m_Bounds.Height)
             {
                 m_yOffset = 0;
                 m_velocity = 0;
@@ -512,6 +515,14 @@ namespace TeldaRia
                 // The row is found from the release point and the current offset. OnPickField is
                 // raised before the vibration and the snap.
                 m_selectedIndex = FindIndex(e.Y);
+                // A tap below the last row picks nothing.
+                if (m_selectedIndex >= m_items.Count)
+                {
+                    m_selectedIndex = -1;
+                    m_mouseDownY = -1;
+                    this.Capture = false;
+                    return;
+                }
                 m_selectedItem = m_items[m_selectedIndex];
                 if (OnPickField != null)
                     OnPickField.Invoke(m_selectedIndex);
@@ -591,7 +602,9 @@ namespace TeldaRia
 
         public void SetBackBitmap(Bitmap b)
         {
+            CleanupBackBuffer();
             m_backBufferBitmap = b;
+            m_backBuffer = Graphics.FromImage(m_backBufferBitmap);
         }
 
         /// <summary>

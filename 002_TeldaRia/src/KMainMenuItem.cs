@@ -39,6 +39,7 @@ namespace TeldaRia
         private KMainMenuControl m_parent;
         public KMainMenuItem(KMainMenuControl parent)
         {
+            m_parent = parent;
             m_FontBold = new Font("Tahoma", 10, FontStyle.Bold);
             m_FontRegular = new Font("Tahoma", 10, FontStyle.Regular);
            

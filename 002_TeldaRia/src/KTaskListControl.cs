@@ -503,11 +503,11 @@ namespace TeldaRia
                 }
                 // Starts at the first row that is visible, even if only partly. A -1 result means
                 // the offset lies past the last row, which happens for example when the list is
-                // empty.
+                // empty: then only the background is shown.
                 startIndex = FindIndex(m_Bounds.Top);
                 if (startIndex == -1)
                 {
-                    base.OnPaint(e);
+                    e.Graphics.DrawImage(m_backBufferBitmap, 0, 0);
                     return;
                 }
 
@@ -721,7 +721,9 @@ namespace TeldaRia
         #endregion
         public void SetBackBitmap(Bitmap b)
         {
+            CleanupBackBuffer();
             m_backBufferBitmap = b;
+            m_backBuffer = Graphics.FromImage(m_backBufferBitmap);
         }
 
         #region Misc helpers.

@@ -182,7 +182,7 @@ namespace TeldaRia
             IntPtr hdc = g.GetHdc();
             int y = bounds.Top + ( bounds.Height - c_IMAGE_HEIGHT ) / 2;
             // The Rectangle is built with right and bottom edges in the width and height slots.
-            // This appears to match the RECT that IImage.Draw reads.
+            // This matches the RECT that IImage.Draw reads.
             Rectangle rectImage = new Rectangle( 
                 bounds.Right - c_OFFSET_IMAGE_POS_X, y, 
                 ( bounds.Right - c_OFFSET_IMAGE_POS_X ) + c_IMAGE_WIDTH, 

@@ -25,7 +25,7 @@ namespace TeldaRia
             m_ScreenHeight = Screen.PrimaryScreen.Bounds.Height;
            
             // Only heights 320, 400, 640 and 800 are handled; any other height shows a message and
-            // asks the application to exit.
+            // ends the application.
             if (m_ScreenHeight == 320)
             {
                 // Scale factor 1 keeps base coordinates; heights 640 and 800 use 2 with the same
@@ -58,6 +58,7 @@ namespace TeldaRia
             {
             	MessageBox.Show("The screen resolution of your device is not supported. Please contact us at www.vendor.example", m_AppName);
             	Application.Exit();
+            	return;
             }
                 
 

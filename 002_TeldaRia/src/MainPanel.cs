@@ -522,10 +522,16 @@ namespace TeldaRia
             // This flag makes the next SaveAppointment update TaskToModify instead of adding a new
             // task.
             m_IsModify = true;
-            if (t.Subject != MainForm.m_Subject || t.Subject != "")
+            if (t.Subject != MainForm.m_Subject && t.Subject != "")
             {
                 tb_Subject.ForeColor = Color.Black;
                 tb_Subject.Text = t.Subject;
+            }
+            else
+            {
+                // No subject: the prompt text in the grayed colour, as for a new task.
+                tb_Subject.ForeColor = MyTool.ArrayValueToColor(MainForm.resMainInputTextGrayed);
+                tb_Subject.Text = MainForm.m_Subject;
             }
 
             // Data d'inizio
@@ -1065,7 +1071,8 @@ namespace TeldaRia
                     t.RecurrencePattern.NoEndDate = true;
                     break;
 
-                case 0:
+                case 0: // never
+                    t.RecurrencePattern.RecurrenceType = Microsoft.WindowsMobile.PocketOutlook.RecurrenceType.NoRecurrence;
                     break;
             }
 

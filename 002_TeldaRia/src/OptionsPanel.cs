@@ -210,10 +210,10 @@ namespace TeldaRia
                                         0, 0, m_BackImage.Width, m_BackImage.Height, blend);
 
                 //Stamp the background-----------------
-                Rectangle r = new Rectangle(10 * MainForm.c_SCALE_TOVGA,                         // x
-                                            35 * MainForm.c_SCALE_TOVGA,                         // y
-                                            230 * MainForm.c_SCALE_TOVGA,                        // width
-                                            65 * MainForm.c_SCALE_TOVGA);                   // height
+                Rectangle r = new Rectangle(10 * MainForm.c_SCALE_TOVGA,                         // left
+                                            35 * MainForm.c_SCALE_TOVGA,                         // top
+                                            230 * MainForm.c_SCALE_TOVGA,                        // right
+                                            65 * MainForm.c_SCALE_TOVGA);                   // bottom
 
                 m_OptionsBarImg.Draw(hdc, ref r, IntPtr.Zero);
 
@@ -307,6 +307,8 @@ namespace TeldaRia
             try
             {
                 string strDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+                // ConfigProcess_Exited reloads the settings when the tool has written the file since.
+                dt_LastWrite = File.GetLastWriteTime(strDir + @"\ConfigFile.txt");
 
                 //Point to the configTask app
                 strDir += @"\SetTaskConfig.exe"; 
@@ -314,6 +316,9 @@ namespace TeldaRia
                 // The tool gets empty arguments. Any failure to start it, such as a missing exe,
                 // is swallowed and the app keeps running.
                 myProcess = System.Diagnostics.Process.Start(strDir, "");
+                // The desktop framework raises Exited only when asked to.
+                myProcess.EnableRaisingEvents = true;
+                myProcess.Exited += new EventHandler(ConfigProcess_Exited);
             }
             catch
             {
@@ -325,9 +330,9 @@ namespace TeldaRia
             string strDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             strDir += @"\ConfigFile.txt"; 
 
-            // Settings and strings reload only when the file's creation time differs from
+            // Settings and strings reload only when the file's last write time differs from
             // dt_LastWrite. Strings load after the setup file.
-            if (File.GetCreationTime(strDir) != dt_LastWrite)
+            if (File.GetLastWriteTime(strDir) != dt_LastWrite)
             {
                 MyTool.LoadSetupFile();
                 MyTool.LoadResStrings();

@@ -125,7 +125,7 @@ namespace TeldaRia
             {
                 factory.CreateImageFromFile(path + "\\icon.repeat.png", out m_ImgRadioIcon);
                 factory.CreateImageFromFile(path + "\\radio.selected.png", out m_ImgRadio_ON);
-                factory.CreateImageFromFile(path + "\\radio.selected.png", out m_ImgRadio_OFF);
+                factory.CreateImageFromFile(path + "\\radio.off.png", out m_ImgRadio_OFF);
                 factory.CreateImageFromFile(path + "\\save.button.png", out m_ImgSaveButtonUp);
                 factory.CreateImageFromFile(path + "\\save.button.over.png", out m_ImgSaveButtonDown);
                 factory.CreateImageFromFile(path + "\\cancel.button.png", out m_ImgCancelButtonUp);

@@ -148,9 +148,6 @@ namespace TeldaRia
             // UpdateOption reads k_StartEndList, which InitializeComponent creates, so this call
             // has to come after it.
             UpdateOption(); // V1.0.4 update colors..
-            // This seeds the due-date text from the start-date text. UpdateOption has already set
-            // both, so this line replaces the due-date text.
-            MainForm.m_DueDateParam = MainForm.m_DateParam;
 
         }
 
@@ -309,7 +306,7 @@ namespace TeldaRia
             k_YearList.BeginUpdate();
             k_YearList.AddItem(" ");
             k_YearList.AddItem(" ");
-            for (int i = 2009; i <= 2015; i++)
+            for (int i = 2009; i <= DateTime.Today.Year + 6; i++)
             {
                 k_YearList.AddItem(Convert.ToString(i, 10));
 
@@ -524,6 +521,16 @@ namespace TeldaRia
                 // index, including none, falls through to the due date.
                 if (k_StartEndList.ListIndex == (int)SetDatePanel.StartEndDate.Start)
                 {
+                    // check if date is correct..
+                    if (CheckDate(k_DaysList.ListIndex, k_MonthList.ListIndex, k_YearList.ListIndex + 2008) == false)
+                    {
+                        // An impossible date such as 31 April shows the error text in place of
+                        // the date. The temp fields keep the last valid date, which Save stores.
+                        MainForm.m_DateParam = MainForm.m_MsgErrDate; // entered date is not correct
+                        this.Invalidate();
+                        return;
+                    }
+
                     m_TempStartDay = k_DaysList.ListIndex;
                     m_TempStartMonth = k_MonthList.ListIndex;
                     // Picker indexes are used as values: day index is the day, month index is the
@@ -531,17 +538,6 @@ namespace TeldaRia
                     // becomes 2011. This relies on the two blank padding items the list puts
                     // before the real entries.
                     m_TempStartYear = k_YearList.ListIndex + 2008;
-
-                    // check if date is correct..
-                    if (CheckDate(m_TempStartDay, m_TempStartMonth, m_TempStartYear) == false)
-                    {
-                        // An impossible date such as 31 April leaves the temp fields at the
-                        // invalid values and shows the error text in place of the date. Save
-                        // stores those values as they stand.
-                        MainForm.m_DateParam = MainForm.m_MsgErrDate; // entered date is not correct
-                        this.Invalidate();
-                        return;
-                    }
 
                     // TrovaGiorno's result indexes m_DaysValue, and month-1 indexes m_MonthsValue.
                     // Both depend on the month being 1..12, which the picker range provides.
@@ -554,12 +550,8 @@ namespace TeldaRia
                 }
                 else
                 {
-                    m_TempEndDay = k_DaysList.ListIndex;
-                    m_TempEndMonth = k_MonthList.ListIndex;
-                    m_TempEndYear = k_YearList.ListIndex + 2008;
-
                     // check if date is correct..
-                    if (CheckDate(m_TempEndDay, m_TempEndMonth, m_TempEndYear) == false)
+                    if (CheckDate(k_DaysList.ListIndex, k_MonthList.ListIndex, k_YearList.ListIndex + 2008) == false)
                     {
                         // The due-date branch mirrors the start branch and writes the error text
                         // into the due-date line.
@@ -567,6 +559,10 @@ namespace TeldaRia
                         this.Invalidate();
                         return;
                     }
+
+                    m_TempEndDay = k_DaysList.ListIndex;
+                    m_TempEndMonth = k_MonthList.ListIndex;
+                    m_TempEndYear = k_YearList.ListIndex + 2008;
 
                     iPos = Convert.ToInt16(MyTool.TrovaGiorno(m_TempEndDay, m_TempEndMonth, m_TempEndYear));
 
@@ -635,10 +631,11 @@ namespace TeldaRia
                 k_MonthList.SetIndex(m_TempEndMonth - 1); // end month
                 k_YearList.SetIndex(m_TempEndYear - 2009); // end year
             }
-            // Both states are applied one after the other, so EnablePicker ends up following the
-            // end toggle whatever the selector shows.
+            // Both states are applied one after the other, then the pickers follow the toggle
+            // of the date that the selector shows.
             SetStartState(m_TempSetStartON); // Set Start Alarm State
             SetEndState(m_TempSetEndON); // Set End Alarm State
+            EnablePicker(k_StartEndList.ListIndex == (int)SetDatePanel.StartEndDate.Start ? m_TempSetStartON : m_TempSetEndON);
 
             this.Invalidate(); // refresh graphics
         }
@@ -806,8 +803,10 @@ namespace TeldaRia
             // Clearing this flag marks the application data as changed and not yet saved.
             MainForm.b_AppIsSaved = false;
 
-            // The display strings go to the main list item as they stand, including the error or
-            // no-date text.
+            // The display strings are made again from the kept dates, so an error text shown for
+            // an impossible date gives way to the last valid date, which is what is saved.
+            SetStartState(m_TempSetStartON);
+            SetEndState(m_TempSetEndON);
             MainPanel.itemSetDateTime.Param1 = MainForm.m_DateParam;
 
             MainPanel.itemSetDateTime.Param2 = MainForm.m_DueDateParam;

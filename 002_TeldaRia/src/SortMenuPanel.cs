@@ -78,7 +78,7 @@ namespace TeldaRia
             {
                 imf.CreateImageFromFile(_PathSkin + "\\menu.bar.png", out m_OptionsBarImg);
                 imf.CreateImageFromFile(_PathSkin + "\\radio.selected.png", out m_ImgRadio_ON);
-                imf.CreateImageFromFile(_PathSkin + "\\radio.selected.png", out m_ImgRadio_OFF);
+                imf.CreateImageFromFile(_PathSkin + "\\radio.off.png", out m_ImgRadio_OFF);
             }
             catch
             {
@@ -172,8 +172,6 @@ namespace TeldaRia
 
             switch (m_Index)
             {
-                // For index 5 (category) no case matches, so the previous SortBy and SortOrder
-                // remain and the list is repopulated with them.
                 case 0:     // sort by status
                     MainForm.formTaskList.SortBy = "Complete";
                     MainForm.formTaskList.SortOrder = true;      // not complte is on the top
@@ -197,6 +195,11 @@ namespace TeldaRia
                 case 4:     // sort by priority
                     MainForm.formTaskList.SortBy = "Importance";
                     MainForm.formTaskList.SortOrder = true;
+                    break;
+
+                case 5:     // sort by category
+                    MainForm.formTaskList.SortBy = "Categories";
+                    MainForm.formTaskList.SortOrder = false;
                     break;
             }
 

@@ -600,7 +600,9 @@ namespace TeldaRia
                 else
                 {
                     // Releasing outside a button unpresses it, so a drag off the button cancels
-                    // the click.
+                    // the click, and the hold on Cancel with it.
+                    if (ButtonToProcess.SetType == MyTransparentButton.ButtonType.Cancel)
+                        m_HoldTimer.Enabled = false;
                     ButtonToProcess.Pressed = false;
                     this.Invalidate();
                 }

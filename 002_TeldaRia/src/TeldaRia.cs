@@ -139,7 +139,7 @@ namespace TeldaRia
 		/// </summary>
 		UInt32 Draw(
             IntPtr hdc,                 //[in]HDC to draw to
-			ref Rectangle dstRect,      //[in] Pointer to a Rectangle structure that contains the upper-left corner, width, and height of the area to be drawn into
+			ref Rectangle dstRect,      //[in] Pointer to a RECT: its four values are the left, top, right and bottom edges of the area to be drawn into
             IntPtr NULL);
 						
 		UInt32 PushIntoSink();
