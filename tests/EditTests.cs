@@ -260,21 +260,21 @@ namespace TeldaRia.Tests
                 Phone.TapButton(MainForm.formAlarm, "ab_SetAlarmButton");
                 Phone.TurnTo(Wheel(typeof(AlarmPanel), "k_DaysList"), 9);
                 Phone.TurnTo(Wheel(typeof(AlarmPanel), "k_MonthList"), 2);
-                Phone.TurnTo(Wheel(typeof(AlarmPanel), "k_YearList"), 6);
+                Phone.TurnTo(Wheel(typeof(AlarmPanel), "k_YearList"), 18);
                 Phone.TurnTo(Wheel(typeof(AlarmPanel), "k_HourList"), 14);
                 Phone.TurnTo(Wheel(typeof(AlarmPanel), "k_MinList"), 7);
                 Phone.TapButton(MainForm.formAlarm, "ab_SaveButton");
-                Assert.Equal("10/3/2015, 14:35", MainPanel.itemSetAlarm.Param1);
+                Assert.Equal("10/3/2027, 14:35", MainPanel.itemSetAlarm.Param1);
                 // Opened again, it is on; an impossible date then keeps the last valid one.
                 OpenMainItem(4);
                 Phone.TurnTo(Wheel(typeof(AlarmPanel), "k_DaysList"), 30);
                 Phone.TurnTo(Wheel(typeof(AlarmPanel), "k_MonthList"), 3);
                 Assert.Equal(MainForm.m_MsgErrDate, MainForm.m_DateParam);
                 Phone.TapButton(MainForm.formAlarm, "ab_SaveButton");
-                Assert.Equal("31/1/2015, 14:35", MainPanel.itemSetAlarm.Param1);
+                Assert.Equal("31/1/2027, 14:35", MainPanel.itemSetAlarm.Param1);
                 Task t = SaveTask();
                 Assert.True(t.ReminderSet);
-                Assert.Equal(new DateTime(2015, 1, 31, 14, 35, 0), t.ReminderTime);
+                Assert.Equal(new DateTime(2027, 1, 31, 14, 35, 0), t.ReminderTime);
             });
         }
 
