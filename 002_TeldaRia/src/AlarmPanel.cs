@@ -436,6 +436,10 @@ namespace TeldaRia
 
              //overlay back buffer image
              e.Graphics.DrawImage(m_backBufferBitmap, 0, 0);
+             fontDesciption.Dispose();
+             brushDescriptions.Dispose();
+             fontDetails.Dispose();
+             brushDetails.Dispose();
         }
 
         /// <summary>

@@ -378,6 +378,7 @@ namespace TeldaRia
             if (contacts.Count == 0)
             {
                 // With no matches the status becomes NullItems and the list is never filled.
+                session.Dispose();
                 m_bContactLoaded = true;
                 m_DrawingStatus = DrawingStatus.NullItems;
                 return;
@@ -388,6 +389,7 @@ namespace TeldaRia
                 // The control belongs to the UI thread, so each add is marshalled with Invoke.
                 k_ContactList.Invoke(new EventHandler(kListAddItem), new object[2] { contacts[i], EventArgs.Empty });
             }
+            session.Dispose();
 
             m_bContactLoaded = true;
             m_DrawingStatus = DrawingStatus.Normal;

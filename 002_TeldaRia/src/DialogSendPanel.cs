@@ -130,7 +130,7 @@ namespace TeldaRia
 				e.Graphics.ReleaseHdc(hdc);
 				g.ReleaseHdc(hdcBackImage);
 			}
-			// Font and brush are created on each paint and never disposed.
+			// Font and brush are made for each paint and disposed after the text is drawn.
 			Font m_font = new Font("Tahoma", 11, FontStyle.Bold);
 			SolidBrush m_brush = new SolidBrush(Color.White);
 			Rectangle rdf_TextToShow = new Rectangle(c_TEXT_POS_X, 
@@ -138,6 +138,8 @@ namespace TeldaRia
 			                                         c_TEXT_WIDTH, 
 			                                         c_TEXT_HEIGHT);
 			e.Graphics.DrawString(TextToShow, m_font, m_brush, rdf_TextToShow, m_stringFormat);
+			m_font.Dispose();
+			m_brush.Dispose();
 			//==========
 			ab_CloseButton.Render(e.Graphics);
 			//==========

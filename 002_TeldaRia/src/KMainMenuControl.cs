@@ -102,6 +102,10 @@ namespace TeldaRia
         {
             CleanupBackBuffer();
             m_timer.Enabled = false;
+            if (disposing)
+                m_timer.Dispose();
+            if (disposing && m_backgroundImg != null)
+                m_backgroundImg.Dispose();
             base.Dispose(disposing);
         }
 

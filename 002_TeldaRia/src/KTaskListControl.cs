@@ -190,6 +190,10 @@ namespace TeldaRia
             CleanupBackBuffer();
             // The timer is stopped so that no Tick can reach the disposed back buffer.
             m_timer.Enabled = false;
+            if (disposing)
+                m_timer.Dispose();
+            if (disposing && m_backgroundImg != null)
+                m_backgroundImg.Dispose();
             base.Dispose(disposing);
         }
 

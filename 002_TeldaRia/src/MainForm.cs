@@ -291,6 +291,7 @@ namespace TeldaRia
                 // The launcher registration remains in place after this process exits, so the
                 // client is started even when this form is not running.
                 miLaunchEmbeddedAppOnMobileOriginatedMessage.EnableApplicationLauncher(SMSClientAppName, AppPath);
+                miLaunchEmbeddedAppOnMobileOriginatedMessage.Dispose();
             }
         }
 

@@ -460,6 +460,8 @@ namespace TeldaRia
 
             // disegno backbuffer
             e.Graphics.DrawImage(this.m_backBufferBitmap, 0, 0);
+            fontTitlePanel.Dispose();
+            fontTitlePanelColor.Dispose();
         }
 
         protected override void OnMouseDown(MouseEventArgs e)
@@ -1101,6 +1103,7 @@ namespace TeldaRia
             // Nothing reaches the store until Update is called. All the fields above must be set
             // before this line.
             t.Update();
+            session.Dispose();
 
             MainForm.b_AppIsSaved = true;
 

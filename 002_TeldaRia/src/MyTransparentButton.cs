@@ -278,6 +278,7 @@ namespace TeldaRia
                         m_Bounds.Width - ((m_BorderIconSX + 3) * m_ScaleToVGA), m_Bounds.Height);
 
                     gx.DrawString(m_Text1, fontB, BrushWhite, Rnt, format);
+                    format.Dispose();
                 }
                 else
                 {
@@ -314,6 +315,11 @@ namespace TeldaRia
                 size = gx.MeasureString(m_Param2, font);
                 gx.DrawString(m_Param2, font, BrushBlack, m_Bounds.Right - size.Width - m_BorderDX * m_ScaleToVGA, m_Bounds.Top + m_Bounds.Height / 2);
             }
+            font.Dispose();
+            fontB.Dispose();
+            BrushBlack.Dispose();
+            BrushGray.Dispose();
+            BrushWhite.Dispose();
         }
 
         public void MousePressed()

@@ -237,6 +237,9 @@ namespace TeldaRia
                                                25  * MainForm.c_SCALE_TOVGA);
 
                 e.Graphics.DrawString(MainForm.m_TextOptions, fnt, brush1, rect, sf);                
+                fnt.Dispose();
+                brush1.Dispose();
+                sf.Dispose();
             }
             finally
             {

@@ -426,6 +426,7 @@ namespace TeldaRia
             m_backBuffer.DrawString(MainForm.m_StartDate, fLabel, sbText, c_POS_TEXT_X, c_POS_TEXT_START_Y);
             m_backBuffer.DrawString(MainForm.m_EndDate, fLabel, sbText, c_POS_TEXT_X, c_POS_TEXT_END_Y);
 
+            fLabel.Dispose();
             fLabel = new Font(
                             "Tahoma",
                             10,
@@ -449,6 +450,8 @@ namespace TeldaRia
 
             // Now Blt the backbuffer to the screen
             e.Graphics.DrawImage(m_backBufferBitmap, 0, 0);
+            fLabel.Dispose();
+            sbText.Dispose();
         }
 
         /// <summary>

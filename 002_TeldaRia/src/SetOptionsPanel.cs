@@ -292,6 +292,7 @@ namespace TeldaRia
 
 			MyTool.ShowPanelTitle(m_backBuffer, MainForm.m_OptionsTitle, MainForm.c_SCALE_TOVGA);
 
+			m_brush.Dispose();
 			m_brush = new SolidBrush(Color.Black);
 
 			//Set Priority
@@ -330,6 +331,7 @@ namespace TeldaRia
 				button.Render(m_backBuffer);		
 
 			e.Graphics.DrawImage(m_backBufferBitmap, 0, 0);
+			m_brush.Dispose();
 		}
 
 		/// <summary>

@@ -469,6 +469,7 @@ namespace TeldaRia
             // With no tasks at all, it returns before sorting and shows the no-task message.
             if (tasks.Count == 0)
             {
+                session.Dispose();
                 m_bTaskLoaded = true;
                 m_DrawingStatus = DrawingStatus.NullItems;
                 return;
@@ -493,6 +494,7 @@ namespace TeldaRia
                     k_TaskList.Invoke(new EventHandler(kListAddItem), tasks[secuence], EventArgs.Empty);
                 }
             }
+            session.Dispose();
 
             m_bTaskLoaded = true;
 

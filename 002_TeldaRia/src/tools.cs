@@ -234,10 +234,13 @@ namespace TeldaRia
                 drawRect = new Rectangle(63 * ToVGA, 20 * ToVGA, 140 * ToVGA, 20 * ToVGA);
                 gx.DrawString(str2, boldFont, textBrush, drawRect, centerFormat);
                 drawRect = new Rectangle(62 * ToVGA, 3 * ToVGA, 140 * ToVGA, 20 * ToVGA);
+                textBrush.Dispose();
                 textBrush = new SolidBrush(Color.White);
                 gx.DrawString(str1, boldFont, textBrush, drawRect, centerFormat);
                 drawRect = new Rectangle(62 * ToVGA, 19 * ToVGA, 140 * ToVGA, 20 * ToVGA);
                 gx.DrawString(str2, boldFont, textBrush, drawRect, centerFormat);
+                textBrush.Dispose();
+                centerFormat.Dispose();
             }
             else
             {
@@ -253,9 +256,13 @@ namespace TeldaRia
                 // Same shadow as above: the box moves up and left by one unit for the white text
                 // drawn on top.
                 drawRect.Offset(-1 * ToVGA, -1 * ToVGA);
+                textBrush.Dispose();
                 textBrush = new SolidBrush(Color.White);
                 gx.DrawString(title, boldFont, textBrush, drawRect, centerFormat);
+                textBrush.Dispose();
+                centerFormat.Dispose();
             }
+            boldFont.Dispose();
         }
 
 
@@ -372,7 +379,7 @@ namespace TeldaRia
                 {
                     colorArray[j] = Convert.ToByte(str1);
                     j++;
-                    str1 = "";
+                    str1 = null;
                 }
                 else
                 {
@@ -410,14 +417,16 @@ namespace TeldaRia
             // analisi stringa
             String keyName = null;
             String keyValue = null;
-            // The key is everything before the first '=', with spaces removed. With no '=', i ends
-            // at record.Length, so Substring(i+1) below reads past the end and throws.
+            // The key is everything before the first '=', with spaces removed. A line with no '='
+            // holds no value and is skipped.
             for (i = 0; i < record.Length; i++)
             {
                 if (record[i] == '=') break;
                 if (record[i] != ' ')
                     keyName +=record[i];
             }
+            if (i == record.Length)
+                return;
 
             // Unknown keys fall through the switch and are ignored. A repeated key overwrites the
             // earlier value, except the resCategory keys, which add one entry each time they
