@@ -453,9 +453,13 @@ namespace TeldaRia
 
             Rectangle rectScrollBar = new Rectangle(m_Bounds.Right - 5*ScaleToVGA , iTop, 5*ScaleToVGA, iHeight );
 
-            gx.FillRectangle(new SolidBrush(this.ScrollBarColor), rectScrollBar);
-            gx.DrawLine(new Pen(this.ScrollBarColor), rectScrollBar.Left + ScaleToVGA, rectScrollBar.Top - 1, rectScrollBar.Right - 2, rectScrollBar.Top - 1);
-            gx.DrawLine(new Pen(this.ScrollBarColor), rectScrollBar.Left + ScaleToVGA, rectScrollBar.Bottom, rectScrollBar.Right - 2, rectScrollBar.Bottom);
+            SolidBrush brush = new SolidBrush(this.ScrollBarColor);
+            Pen pen = new Pen(this.ScrollBarColor);
+            gx.FillRectangle(brush, rectScrollBar);
+            gx.DrawLine(pen, rectScrollBar.Left + ScaleToVGA, rectScrollBar.Top - 1, rectScrollBar.Right - 2, rectScrollBar.Top - 1);
+            gx.DrawLine(pen, rectScrollBar.Left + ScaleToVGA, rectScrollBar.Bottom, rectScrollBar.Right - 2, rectScrollBar.Bottom);
+            brush.Dispose();
+            pen.Dispose();
         }
 
         protected override void OnMouseDown(MouseEventArgs e)

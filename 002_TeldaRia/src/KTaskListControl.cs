@@ -555,11 +555,15 @@ namespace TeldaRia
             offsetY = m_Bounds.Top + (int)(5 * ScaleToVGA) + (int)((float)m_yOffset * factor);
             Rectangle rect = new Rectangle(m_Bounds.Right - (5 * ScaleToVGA), 
                 offsetY, 5 * ScaleToVGA, indicatorHeight);
-            gx.FillRectangle(new SolidBrush(ScrollBarColor), rect);
-            gx.DrawLine(new Pen(ScrollBarColor), rect.Left
+            SolidBrush brush = new SolidBrush(ScrollBarColor);
+            Pen pen = new Pen(ScrollBarColor);
+            gx.FillRectangle(brush, rect);
+            gx.DrawLine(pen, rect.Left
                 + ScaleToVGA, rect.Top - 1, rect.Right - 2, rect.Top - 1);
-            gx.DrawLine(new Pen(ScrollBarColor), rect.Left 
+            gx.DrawLine(pen, rect.Left 
                 + ScaleToVGA, rect.Bottom, rect.Right - 2, rect.Bottom);
+            brush.Dispose();
+            pen.Dispose();
         }
         #endregion
 
