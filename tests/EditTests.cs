@@ -283,7 +283,7 @@ namespace TeldaRia.Tests
         {
             Phone.Run(delegate
             {
-                Task stored = Phone.AddTask("Call mum", new DateTime(2026, 12, 20), "");
+                Phone.AddTask("Call mum", new DateTime(2026, 12, 20), "");
                 Phone.StartTeldaRia();
                 Menu(0, 4, null);
                 OpenMainItem(4);
@@ -291,7 +291,7 @@ namespace TeldaRia.Tests
                 Assert.Equal(MainForm.m_AlarmTextNoAlarm, MainPanel.itemSetAlarm.Param1);
                 Assert.False(SaveTask().ReminderSet);
 
-                stored = Assert.Single(Phone.StoredTasks());
+                Task stored = Assert.Single(Phone.StoredTasks());
                 stored.ReminderSet = true;
                 stored.ReminderTime = new DateTime(2026, 12, 19, 9, 5, 0);
                 stored.Update();
