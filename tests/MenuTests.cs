@@ -31,11 +31,11 @@ namespace TeldaRia.Tests
                 KContactControl contacts = Phone.Control<KContactControl>(typeof(ContactsPanel), null, "k_ContactList");
                 Assert.Equal(2, ((IList)Phone.Field(typeof(KContactControl), contacts, "m_items")).Count);
 
-                Assert.Equal(MainForm.m_ContactTitle, Phone.Answer("OK", delegate { Phone.TapButton(MainForm.formContacts, "ab_SaveButton"); }));
+                Assert.Equal(MainForm.m_ContactTitle, Phone.Answer("OK", delegate { Phone.TapButton(MainForm.formContacts, "ab_SendButton"); }));
                 Assert.Empty(Phone.Messages());
 
                 Phone.TapRow(contacts, 1);
-                Phone.TapButton(MainForm.formContacts, "ab_SaveButton");
+                Phone.TapButton(MainForm.formContacts, "ab_SendButton");
                 string[] sms = Assert.Single(Phone.Messages());
                 Assert.Equal("+41790000012", sms[0]);
                 Assert.Matches("^T:K#PS#[0-9]+#Plant trees#" + task.StartDate.ToFileTimeUtc() + "#" + task.DueDate.ToFileTimeUtc() + "#$", sms[2]);

@@ -125,13 +125,13 @@ namespace TaltaRix
         {
             SmsMessage msg = (SmsMessage)e.Message;
             String s = msg.Body;
-            ActionType ActionFlag = ActionType.Accept;
+            ActionType action = ActionType.Accept;
 
             // test string by defined rules and create task instance
-            Task sms = SmsParser.ParseMessage(s, e.Message.From.Address, ref ActionFlag);
-            if (sms != null)
+            Task task = SmsParser.ParseMessage(s, e.Message.From.Address, ref action);
+            if (task != null)
             {
-                if (ActionFlag == ActionType.Accept)
+                if (action == ActionType.Accept)
                 {
                     // task - proposal for appointment - awaiting accept/decline answer
                     if (panelAccept == null)
@@ -140,7 +140,7 @@ namespace TaltaRix
                         this.Controls.Add(panelAccept);
                     }
                     // send arguments to panel
-                    panelAccept.RequestReceived(sms, e); 
+                    panelAccept.RequestReceived(task, e); 
                     panelAccept.BringToFront();
                 }
                 else
@@ -152,7 +152,7 @@ namespace TaltaRix
                         this.Controls.Add(panelNotify);
                     }
                     // send arguments to panel
-                    panelNotify.RequestReceived(sms, e, ActionFlag);
+                    panelNotify.RequestReceived(task, e, action);
                     panelNotify.BringToFront();
                 }
             }

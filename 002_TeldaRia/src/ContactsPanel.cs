@@ -32,8 +32,8 @@ namespace TeldaRia
 
         Bitmap m_backgroundImg;
 
-        IImage m_ImgSaveButtonUp;
-        IImage m_ImgSaveButtonDown;
+        IImage m_ImgSendButtonUp;
+        IImage m_ImgSendButtonDown;
 
         IImage m_ImgCancelButtonUp;
         IImage m_ImgCancelButtonDown;
@@ -68,7 +68,7 @@ namespace TeldaRia
         bool m_bContactLoaded;
         Thread backThread;
 
-        MyTransparentButton ab_SaveButton;
+        MyTransparentButton ab_SendButton;
         MyTransparentButton ab_CancelButton;
 
         List<MyTransparentButton> ButtonContainer = new List<MyTransparentButton>();
@@ -103,8 +103,8 @@ namespace TeldaRia
             {
                 // Any image that fails to load shows an error and exits the app, since the buttons
                 // draw these images.
-                pImgFactory.CreateImageFromFile(skinPath + @"\send.button.png", out m_ImgSaveButtonUp);
-                pImgFactory.CreateImageFromFile(skinPath + @"\send.button.over.png", out m_ImgSaveButtonDown);
+                pImgFactory.CreateImageFromFile(skinPath + @"\send.button.png", out m_ImgSendButtonUp);
+                pImgFactory.CreateImageFromFile(skinPath + @"\send.button.over.png", out m_ImgSendButtonDown);
 
                 pImgFactory.CreateImageFromFile(skinPath + @"\cancel.button.png", out m_ImgCancelButtonUp);
                 pImgFactory.CreateImageFromFile(skinPath + @"\cancel.button.over.png", out m_ImgCancelButtonDown);
@@ -115,15 +115,15 @@ namespace TeldaRia
                 Application.Exit();
             }
 
-            ab_SaveButton = new MyTransparentButton();
-            ab_SaveButton.Size(10, MainForm.m_ButtonPosY, 36, 36);
-            ab_SaveButton.ImageUp = m_ImgSaveButtonUp;
+            ab_SendButton = new MyTransparentButton();
+            ab_SendButton.Size(10, MainForm.m_ButtonPosY, 36, 36);
+            ab_SendButton.ImageUp = m_ImgSendButtonUp;
             // The send button uses its normal image for the pressed state too.
-            ab_SaveButton.ImageDown = m_ImgSaveButtonUp; // Non è previsto
-            ab_SaveButton.ScaleToVGA = MainForm.c_SCALE_TOVGA;
-            ab_SaveButton.SetType = MyTransparentButton.ButtonType.Save;
-            ab_SaveButton.ButtonReleased += new EventHandler(ab_SendButton_Click);
-            ButtonContainer.Add(ab_SaveButton);
+            ab_SendButton.ImageDown = m_ImgSendButtonUp; // Non è previsto
+            ab_SendButton.ScaleToVGA = MainForm.c_SCALE_TOVGA;
+            ab_SendButton.SetType = MyTransparentButton.ButtonType.Save;
+            ab_SendButton.ButtonReleased += new EventHandler(ab_SendButton_Click);
+            ButtonContainer.Add(ab_SendButton);
 
             ab_CancelButton = new MyTransparentButton();
             ab_CancelButton.Size(193, MainForm.m_ButtonPosY, 36, 36);
@@ -338,22 +338,22 @@ namespace TeldaRia
             int x, y;
             // Radius 15 and dot size 6, both scaled; with VGA scale 2 the radius is 30 and the dot
             // 12.
-            int Step = 15 * MainForm.c_SCALE_TOVGA;
-            int item = 6 * MainForm.c_SCALE_TOVGA;
+            int radius = 15 * MainForm.c_SCALE_TOVGA;
+            int diameter = 6 * MainForm.c_SCALE_TOVGA;
 
             // Three dots sit at consecutive angles, darkest first, so the white dot leads as
             // frames advance.
-            x = (int)(((c_POS_ROLL_X + c_DIM_ROLL_X) / 2) + (Step * CosValue[m_FramePosition]));
-            y = (int)((c_POS_ROLL_Y + 60 * MainForm.c_SCALE_TOVGA) + (Step * SinValue[m_FramePosition]));
-            gx.FillEllipse(new SolidBrush(Color.DarkGray), x, y, item, item);
+            x = (int)(((c_POS_ROLL_X + c_DIM_ROLL_X) / 2) + (radius * CosValue[m_FramePosition]));
+            y = (int)((c_POS_ROLL_Y + 60 * MainForm.c_SCALE_TOVGA) + (radius * SinValue[m_FramePosition]));
+            gx.FillEllipse(new SolidBrush(Color.DarkGray), x, y, diameter, diameter);
 
-            x = (int)(((c_POS_ROLL_X + c_DIM_ROLL_X) / 2) + (Step * CosValue[m_FramePosition + 1]));
-            y = (int)((c_POS_ROLL_Y + 60 * MainForm.c_SCALE_TOVGA) + (Step * SinValue[m_FramePosition + 1]));
-            gx.FillEllipse(new SolidBrush(Color.LightGray), x, y, item, item);
+            x = (int)(((c_POS_ROLL_X + c_DIM_ROLL_X) / 2) + (radius * CosValue[m_FramePosition + 1]));
+            y = (int)((c_POS_ROLL_Y + 60 * MainForm.c_SCALE_TOVGA) + (radius * SinValue[m_FramePosition + 1]));
+            gx.FillEllipse(new SolidBrush(Color.LightGray), x, y, diameter, diameter);
 
-            x = (int)(((c_POS_ROLL_X + c_DIM_ROLL_X) / 2) + (Step * CosValue[m_FramePosition + 2]));
-            y = (int)((c_POS_ROLL_Y + 60 * MainForm.c_SCALE_TOVGA) + (Step * SinValue[m_FramePosition + 2]));
-            gx.FillEllipse(new SolidBrush(Color.White), x, y, item, item);
+            x = (int)(((c_POS_ROLL_X + c_DIM_ROLL_X) / 2) + (radius * CosValue[m_FramePosition + 2]));
+            y = (int)((c_POS_ROLL_Y + 60 * MainForm.c_SCALE_TOVGA) + (radius * SinValue[m_FramePosition + 2]));
+            gx.FillEllipse(new SolidBrush(Color.White), x, y, diameter, diameter);
 
             m_FramePosition++;
             // Wraps after eight frames, so the highest index read is 7 + 2 = 9, which is inside

@@ -68,10 +68,10 @@ namespace TeldaRia
 			Type typeImgFactory = Type.GetTypeFromCLSID(CLSID_ImagingFactory);
 			IImagingFactory imagingFactory = (IImagingFactory)Activator.CreateInstance(typeImgFactory);
 			//-------------
-			string m_PathImages = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) +"\\Skins\\" + MainForm.m_PathSkin;
+			string pathImages = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) +"\\Skins\\" + MainForm.m_PathSkin;
 			try {
-			imagingFactory.CreateImageFromFile(m_PathImages+"\\message.box.png", out m_MessageBox);
-			imagingFactory.CreateImageFromFile(m_PathImages+"\\cancel.button.rounded.png", out m_ImgCloseButton);
+			imagingFactory.CreateImageFromFile(pathImages+"\\message.box.png", out m_MessageBox);
+			imagingFactory.CreateImageFromFile(pathImages+"\\cancel.button.rounded.png", out m_ImgCloseButton);
 			} catch (Exception) {
 				MessageBox.Show(MainForm.m_MsgErrLoadImg, MainForm.m_AppName);
 				Application.Exit();
@@ -131,15 +131,15 @@ namespace TeldaRia
 				g.ReleaseHdc(hdcBackImage);
 			}
 			// Font and brush are made for each paint and disposed after the text is drawn.
-			Font m_font = new Font("Tahoma", 11, FontStyle.Bold);
-			SolidBrush m_brush = new SolidBrush(Color.White);
+			Font font = new Font("Tahoma", 11, FontStyle.Bold);
+			SolidBrush brush = new SolidBrush(Color.White);
 			Rectangle rdf_TextToShow = new Rectangle(c_TEXT_POS_X, 
 			                                         c_TEXT_POS_Y, 
 			                                         c_TEXT_WIDTH, 
 			                                         c_TEXT_HEIGHT);
-			e.Graphics.DrawString(TextToShow, m_font, m_brush, rdf_TextToShow, m_stringFormat);
-			m_font.Dispose();
-			m_brush.Dispose();
+			e.Graphics.DrawString(TextToShow, font, brush, rdf_TextToShow, m_stringFormat);
+			font.Dispose();
+			brush.Dispose();
 			//==========
 			ab_CloseButton.Render(e.Graphics);
 			//==========

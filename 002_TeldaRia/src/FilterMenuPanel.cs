@@ -85,16 +85,16 @@ namespace TeldaRia
 
             // CodeBase is the executable's path, so skins are looked up in a Skins folder beside
             // it, under the skin name from MainForm.
-            string m_Path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            string m_PathSkin = m_Path + "\\Skins\\" + MainForm.m_PathSkin;
+            string appPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            string skinPath = appPath + "\\Skins\\" + MainForm.m_PathSkin;
 
             // If any of the three images fails to load, the user is told and the application
             // exits.
             try
             {
-                imageFactory.CreateImageFromFile(m_PathSkin + "\\menu.bar.png", out m_OptionsBarImg);
-                imageFactory.CreateImageFromFile(m_PathSkin + "\\radio.on.png", out m_ImgRadio_ON);
-                imageFactory.CreateImageFromFile(m_PathSkin + "\\radio.off.png", out m_ImgRadio_OFF);
+                imageFactory.CreateImageFromFile(skinPath + "\\menu.bar.png", out m_OptionsBarImg);
+                imageFactory.CreateImageFromFile(skinPath + "\\radio.on.png", out m_ImgRadio_ON);
+                imageFactory.CreateImageFromFile(skinPath + "\\radio.off.png", out m_ImgRadio_OFF);
             }
             catch
             {

@@ -639,17 +639,17 @@ namespace TeldaRia
         {
             this.SuspendLayout();
             // 
-            // KListControl
+            // KMainMenuControl
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Inherit;
             this.Name = "KMainMenuControl";
-            this.Click += new System.EventHandler(this.KListControl_Click);
+            this.Click += new System.EventHandler(this.KMainMenuControl_Click);
             this.ResumeLayout(false);
 
         }
         #endregion
 
-        private void KListControl_Click(object sender, EventArgs e)
+        private void KMainMenuControl_Click(object sender, EventArgs e)
         {
 
         }

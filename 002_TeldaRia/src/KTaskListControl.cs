@@ -449,12 +449,11 @@ namespace TeldaRia
 
         private void ClipScrollPosition()
         {
-            // This is the total content height in pixels, even though the variable is named width.
-            int width = m_items.Count * m_itemHeight;
+            int contentHeight = m_items.Count * m_itemHeight;
 
             // If the content fits inside the control, or the offset goes above the top, the list
             // is pinned to the top and any coasting stops.
-            if (m_yOffset < 0 || width <= m_Bounds.Height)
+            if (m_yOffset < 0 || contentHeight <= m_Bounds.Height)
             {
                 // Case for list content is higher or equal to control height.
                 m_yOffset = 0;

@@ -54,10 +54,10 @@ namespace TeldaRia
         /// The row geometry is fixed when the item is created. If the parent is wider than 240 px,
         /// every offset and the icon size are doubled for VGA.
         /// </summary>
-        public KTaskListItem(KTaskListControl parent, ItemId item, Object value)
+        public KTaskListItem(KTaskListControl parent, ItemId itemId, Object value)
         {
             m_parent = parent;
-            m_itemID = item;
+            m_itemID = itemId;
             m_value = value;
             m_Pen = new Pen(Color.LightGray);
             m_FontBold = new Font("Tahoma", 10f, FontStyle.Bold);

@@ -446,8 +446,8 @@ namespace TeldaRia
             imageDC = m_backBuffer.GetHdc();//imageDC è l'handle del device context di destinazione, in questo caso la backbuffer
 
             // sfondo di inputbox
-            Rectangle sorgenteImgInputBox = new System.Drawing.Rectangle(c_POS_INPUTBOX_IMAGE1_X, c_POS_INPUTBOX_IMAGE1_Y, c_POS_INPUTBOX_IMAGE1_X + c_POS_INPUTBOX_IMAGE1_W, c_POS_INPUTBOX_IMAGE1_Y + c_POS_INPUTBOX_IMAGE1_H);
-            m_ImgInputBox.Draw(imageDC, ref sorgenteImgInputBox, IntPtr.Zero);
+            Rectangle rectInputBox = new System.Drawing.Rectangle(c_POS_INPUTBOX_IMAGE1_X, c_POS_INPUTBOX_IMAGE1_Y, c_POS_INPUTBOX_IMAGE1_X + c_POS_INPUTBOX_IMAGE1_W, c_POS_INPUTBOX_IMAGE1_Y + c_POS_INPUTBOX_IMAGE1_H);
+            m_ImgInputBox.Draw(imageDC, ref rectInputBox, IntPtr.Zero);
 
             // rilascio di risorse
             m_backBuffer.ReleaseHdc(imageDC);//lo rilascio dopo aver scritto su imageDC

@@ -228,7 +228,7 @@ namespace TeldaRia
 
             // The last two values are the right and bottom edges rather than a width and height.
             // With x=10, w=36 and scale 2 they give (20, 2y, 92, 2y+72).
-            Rectangle Rnt = new Rectangle(xPos * m_ScaleToVGA, yPos * m_ScaleToVGA,
+            Rectangle rect = new Rectangle(xPos * m_ScaleToVGA, yPos * m_ScaleToVGA,
                 (xPos + m_Width) * m_ScaleToVGA, (yPos + m_Height) * m_ScaleToVGA);
 
             // A pressed button shows ImageDown, falling back to ImageUp when no down image was
@@ -236,14 +236,14 @@ namespace TeldaRia
             if(m_bPressed)
             {
                 if (m_ImgDown != null)
-                    m_ImgDown.Draw(dc, ref Rnt, IntPtr.Zero);
+                    m_ImgDown.Draw(dc, ref rect, IntPtr.Zero);
                 else
-                    m_ImgUp.Draw(dc, ref Rnt, IntPtr.Zero);
+                    m_ImgUp.Draw(dc, ref rect, IntPtr.Zero);
             }
             else
             {
                 if (m_ImgUp != null)
-                    m_ImgUp.Draw(dc, ref Rnt, IntPtr.Zero);
+                    m_ImgUp.Draw(dc, ref rect, IntPtr.Zero);
             }
 
             gx.ReleaseHdc(dc);
@@ -274,10 +274,10 @@ namespace TeldaRia
                     format.Alignment = StringAlignment.Center;
                     format.LineAlignment = StringAlignment.Center;
 
-                    Rectangle Rnt = new Rectangle(m_Bounds.Left + (m_BorderIconSX * m_ScaleToVGA), m_Bounds.Top,
+                    Rectangle rect = new Rectangle(m_Bounds.Left + (m_BorderIconSX * m_ScaleToVGA), m_Bounds.Top,
                         m_Bounds.Width - ((m_BorderIconSX + 3) * m_ScaleToVGA), m_Bounds.Height);
 
-                    gx.DrawString(m_Text1, fontB, BrushWhite, Rnt, format);
+                    gx.DrawString(m_Text1, fontB, BrushWhite, rect, format);
                     format.Dispose();
                 }
                 else

@@ -73,7 +73,7 @@ namespace TeldaRia
 
             m_BackImage = MyTool.LoadBitmap(MainForm.m_PathSkin, "bg.alpha.jpg");
             backBuffer = new Bitmap(ClientSize.Width, ClientSize.Height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
-            IImagingFactory MyImage = (IImagingFactory)Activator.CreateInstance(System.Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E")));
+            IImagingFactory imgFactory = (IImagingFactory)Activator.CreateInstance(System.Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E")));
 
             string BitPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\Skins\\" + MainForm.m_PathSkin;
 

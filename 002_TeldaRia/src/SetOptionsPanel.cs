@@ -87,21 +87,21 @@ namespace TeldaRia
 
 			RadioTextRec = new Rectangle(c_POS_RADIO_TEXT_X, c_POS_RADIO_TEXT_Y, c_POS_RADIO_TEXT_WIDTH, c_POS_RADIO_TEXT_HEIGHT);
 
-			IImagingFactory m_imgFactory = (IImagingFactory)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E")));
-			String s_skin_path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-			string pluginPath = s_skin_path + "\\Skins\\" + MainForm.m_PathSkin;
+			IImagingFactory imgFactory = (IImagingFactory)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E")));
+			String appPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+			string skinPath = appPath + "\\Skins\\" + MainForm.m_PathSkin;
 
 			// If any skin image fails to load, the app reports the error and exits rather than
 			// running with missing images.
 			try
 			{
-				m_imgFactory.CreateImageFromFile(pluginPath + "\\radio.on.png", out m_ImgRadioON);
-				m_imgFactory.CreateImageFromFile(pluginPath + "\\radio.off.png", out m_ImgRadioOFF);
+				imgFactory.CreateImageFromFile(skinPath + "\\radio.on.png", out m_ImgRadioON);
+				imgFactory.CreateImageFromFile(skinPath + "\\radio.off.png", out m_ImgRadioOFF);
 
-				m_imgFactory.CreateImageFromFile(pluginPath + "\\save.button.png", out m_ImgSaveButtonUp);
-				m_imgFactory.CreateImageFromFile(pluginPath + "\\save.button.over.png", out m_ImgSaveButtonDown);
-				m_imgFactory.CreateImageFromFile(pluginPath + "\\cancel.button.png", out m_ImgCancelButtonUp);
-				m_imgFactory.CreateImageFromFile(pluginPath + "\\cancel.button.over.png", out m_ImgCancelButtonDown);
+				imgFactory.CreateImageFromFile(skinPath + "\\save.button.png", out m_ImgSaveButtonUp);
+				imgFactory.CreateImageFromFile(skinPath + "\\save.button.over.png", out m_ImgSaveButtonDown);
+				imgFactory.CreateImageFromFile(skinPath + "\\cancel.button.png", out m_ImgCancelButtonUp);
+				imgFactory.CreateImageFromFile(skinPath + "\\cancel.button.over.png", out m_ImgCancelButtonDown);
 			}
 			catch
 			{
@@ -288,33 +288,33 @@ namespace TeldaRia
 					new Rectangle(0, 0, m_backgroundImg.Width, m_backgroundImg.Height), GraphicsUnit.Pixel);
 			}
 
-			SolidBrush m_brush = new SolidBrush(Color.Black);
+			SolidBrush brush = new SolidBrush(Color.Black);
 
 			MyTool.ShowPanelTitle(m_backBuffer, MainForm.m_OptionsTitle, MainForm.c_SCALE_TOVGA);
 
-			m_brush.Dispose();
-			m_brush = new SolidBrush(Color.Black);
+			brush.Dispose();
+			brush = new SolidBrush(Color.Black);
 
 			//Set Priority
-			m_backBuffer.DrawString(MainForm.m_Priority, m_FontBold, m_brush, c_POS_TEXT_X, c_POS_TEXT_Y + c_POS_TEXT_Y_PRIORITY);
+			m_backBuffer.DrawString(MainForm.m_Priority, m_FontBold, brush, c_POS_TEXT_X, c_POS_TEXT_Y + c_POS_TEXT_Y_PRIORITY);
 
-			m_backBuffer.DrawString(MainForm.m_PriorityLow, m_FontRegular, m_brush, c_POS_RADIO_TEXT_X, c_POS_RADIO_TEXT_Y);
-			m_backBuffer.DrawString(MainForm.m_PriorityNormal, m_FontRegular, m_brush, c_POS_RADIO_TEXT_X + c_POS_RADIO_TEXT_OFFSET_X, c_POS_RADIO_TEXT_Y);
-			m_backBuffer.DrawString(MainForm.m_PriorityHigh, m_FontRegular, m_brush, c_POS_RADIO_TEXT_X, c_POS_RADIO_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_Y);
+			m_backBuffer.DrawString(MainForm.m_PriorityLow, m_FontRegular, brush, c_POS_RADIO_TEXT_X, c_POS_RADIO_TEXT_Y);
+			m_backBuffer.DrawString(MainForm.m_PriorityNormal, m_FontRegular, brush, c_POS_RADIO_TEXT_X + c_POS_RADIO_TEXT_OFFSET_X, c_POS_RADIO_TEXT_Y);
+			m_backBuffer.DrawString(MainForm.m_PriorityHigh, m_FontRegular, brush, c_POS_RADIO_TEXT_X, c_POS_RADIO_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_Y);
 
 			//Set Status
-			m_backBuffer.DrawString(MainForm.m_Status, m_FontBold, m_brush, c_POS_TEXT_X, c_POS_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_GROUP2_Y);
+			m_backBuffer.DrawString(MainForm.m_Status, m_FontBold, brush, c_POS_TEXT_X, c_POS_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_GROUP2_Y);
 
-			m_backBuffer.DrawString(MainForm.m_StatusNotCompleted, m_FontRegular, m_brush, c_POS_RADIO_TEXT_X, c_POS_RADIO_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_GROUP2_Y);
-			m_backBuffer.DrawString(MainForm.m_StatusCompleted, m_FontRegular, m_brush, c_POS_RADIO_TEXT_X + c_POS_RADIO_TEXT_OFFSET_X, c_POS_RADIO_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_GROUP2_Y);
+			m_backBuffer.DrawString(MainForm.m_StatusNotCompleted, m_FontRegular, brush, c_POS_RADIO_TEXT_X, c_POS_RADIO_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_GROUP2_Y);
+			m_backBuffer.DrawString(MainForm.m_StatusCompleted, m_FontRegular, brush, c_POS_RADIO_TEXT_X + c_POS_RADIO_TEXT_OFFSET_X, c_POS_RADIO_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_GROUP2_Y);
 
 			//Set Sensitivity
-			m_backBuffer.DrawString(MainForm.m_Sensitivity, m_FontBold, m_brush, c_POS_TEXT_X, c_POS_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_GROUP3_Y);
+			m_backBuffer.DrawString(MainForm.m_Sensitivity, m_FontBold, brush, c_POS_TEXT_X, c_POS_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_GROUP3_Y);
 
-			m_backBuffer.DrawString(MainForm.m_SensitivityNormal, m_FontRegular, m_brush, c_POS_RADIO_TEXT_X, c_POS_RADIO_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_GROUP3_Y);
-			m_backBuffer.DrawString(MainForm.m_SensitivityPersonal, m_FontRegular, m_brush, c_POS_RADIO_TEXT_X + c_POS_RADIO_TEXT_OFFSET_X, c_POS_RADIO_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_GROUP3_Y);
-			m_backBuffer.DrawString(MainForm.m_SensitivityPrivate, m_FontRegular, m_brush, c_POS_RADIO_TEXT_X, c_POS_RADIO_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_Y + c_POS_RADIO_TEXT_OFFSET_GROUP3_Y);
-			m_backBuffer.DrawString(MainForm.m_SensitivityConfidential, m_FontRegular, m_brush, c_POS_RADIO_TEXT_X + c_POS_RADIO_TEXT_OFFSET_X, c_POS_RADIO_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_Y + c_POS_RADIO_TEXT_OFFSET_GROUP3_Y);
+			m_backBuffer.DrawString(MainForm.m_SensitivityNormal, m_FontRegular, brush, c_POS_RADIO_TEXT_X, c_POS_RADIO_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_GROUP3_Y);
+			m_backBuffer.DrawString(MainForm.m_SensitivityPersonal, m_FontRegular, brush, c_POS_RADIO_TEXT_X + c_POS_RADIO_TEXT_OFFSET_X, c_POS_RADIO_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_GROUP3_Y);
+			m_backBuffer.DrawString(MainForm.m_SensitivityPrivate, m_FontRegular, brush, c_POS_RADIO_TEXT_X, c_POS_RADIO_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_Y + c_POS_RADIO_TEXT_OFFSET_GROUP3_Y);
+			m_backBuffer.DrawString(MainForm.m_SensitivityConfidential, m_FontRegular, brush, c_POS_RADIO_TEXT_X + c_POS_RADIO_TEXT_OFFSET_X, c_POS_RADIO_TEXT_Y + c_POS_RADIO_TEXT_OFFSET_Y + c_POS_RADIO_TEXT_OFFSET_GROUP3_Y);
 
 			//Render RadioButtons
 			foreach (MyTransparentButton button in RadioContainerPriority)
@@ -331,7 +331,7 @@ namespace TeldaRia
 				button.Render(m_backBuffer);		
 
 			e.Graphics.DrawImage(m_backBufferBitmap, 0, 0);
-			m_brush.Dispose();
+			brush.Dispose();
 		}
 
 		/// <summary>
@@ -353,8 +353,8 @@ namespace TeldaRia
 				{
 					if (MainForm.m_bVibrationON)
 					{
-						LED m_Vib = new LED();
-						m_Vib.Vibrate(40);
+						LED led = new LED();
+						led.Vibrate(40);
 					}
 					RadioPriorityPressed = i;
 					return;
@@ -366,8 +366,8 @@ namespace TeldaRia
 				{
 					if (MainForm.m_bVibrationON)
 					{
-						LED m_Vib = new LED();
-						m_Vib.Vibrate(40);
+						LED led = new LED();
+						led.Vibrate(40);
 					}
 					RadioStatusPressed = i;
 					return;
@@ -379,8 +379,8 @@ namespace TeldaRia
 				{
 					if (MainForm.m_bVibrationON)
 					{
-						LED m_Vib = new LED();
-						m_Vib.Vibrate(40);
+						LED led = new LED();
+						led.Vibrate(40);
 					}
 					RadioSensitivityPressed = i;
 					return;
@@ -393,8 +393,8 @@ namespace TeldaRia
 				{
 					if (MainForm.m_bVibrationON)
 					{
-						LED m_Vib = new LED();
-						m_Vib.Vibrate(40);
+						LED led = new LED();
+						led.Vibrate(40);
 					}
 
 					// Marks the button as held so the down image is drawn; mouse up checks this

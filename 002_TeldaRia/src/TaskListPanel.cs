@@ -65,8 +65,8 @@ namespace TeldaRia
         private Bitmap m_backgroundImg = null;
 
         // immagini button
-        IImage m_ImgSaveButtonUp = null;
-        IImage m_ImgSaveButtonDown = null;
+        IImage m_ImgAddButtonUp = null;
+        IImage m_ImgAddButtonDown = null;
         IImage m_ImgCancelButtonUp = null;
         IImage m_ImgCancelButtonDown = null;
         IImage m_ImgMenuButtonUp = null;
@@ -115,8 +115,8 @@ namespace TeldaRia
             // drawing can assume the images exist.
             try 
             {
-                imageFactory.CreateImageFromFile(skinFolder + "\\add.button.png", out m_ImgSaveButtonUp);
-                imageFactory.CreateImageFromFile(skinFolder + "\\add.button.over.png", out m_ImgSaveButtonDown);
+                imageFactory.CreateImageFromFile(skinFolder + "\\add.button.png", out m_ImgAddButtonUp);
+                imageFactory.CreateImageFromFile(skinFolder + "\\add.button.over.png", out m_ImgAddButtonDown);
 
                 imageFactory.CreateImageFromFile(skinFolder + "\\cancel.button.png", out m_ImgCancelButtonUp);
                 imageFactory.CreateImageFromFile(skinFolder + "\\cancel.button.over.png", out m_ImgCancelButtonDown);
@@ -142,8 +142,8 @@ namespace TeldaRia
 
             ab_AddButton = new MyTransparentButton();
             ab_AddButton.Size(10, MainForm.m_ButtonPosY, 36, 36);
-            ab_AddButton.ImageUp = m_ImgSaveButtonUp;
-            ab_AddButton.ImageDown = m_ImgSaveButtonDown;
+            ab_AddButton.ImageUp = m_ImgAddButtonUp;
+            ab_AddButton.ImageDown = m_ImgAddButtonDown;
             ab_AddButton.ScaleToVGA = MainForm.c_SCALE_TOVGA;
             ab_AddButton.SetType = MyTransparentButton.ButtonType.Save;
             ab_AddButton.ButtonReleased += new EventHandler(ab_AddButton_Click);
@@ -565,8 +565,8 @@ namespace TeldaRia
 
                     if (MainForm.m_bVibrationON) 
                     {
-                        LED lex = new LED();
-                        lex.Vibrate(40);
+                        LED led = new LED();
+                        led.Vibrate(40);
                     }
 
                     ButtonToProcess.Pressed = true;
