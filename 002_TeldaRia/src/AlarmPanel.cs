@@ -521,7 +521,7 @@ namespace TeldaRia
                 m_TempMonth = k_MonthList.ListIndex;
                 m_TempYear = (k_YearList.ListIndex + 2008);
                 
-                int iCurrDay = Convert.ToInt16(MyTool.TrovaGiorno(m_TempDay, m_TempMonth,m_TempYear ));
+                int iCurrDay = MyTool.TrovaGiorno(m_TempDay, m_TempMonth,m_TempYear );
                 // Months are stored 1-12 but the name table starts at 0, hence month - 1. The
                 // weekday index from TrovaGiorno selects the day name.
                 MainForm.m_DateParam = MainForm.m_DaysValue[iCurrDay] + " " + m_TempDay + " " + MainForm.m_MonthsValue[(m_TempMonth - 1)] + " " + Convert.ToString(m_TempYear);
@@ -548,21 +548,21 @@ namespace TeldaRia
         public void UpdateOption() 
         {
 	    //Get Start Date
-	    m_TempDay = (int)MainForm.m_AlarmDay;
-	    m_TempMonth = (int)MainForm.m_AlarmMonth;
-	    m_TempYear = (int)MainForm.m_AlarmYear;
+	    m_TempDay = MainForm.m_AlarmDay;
+	    m_TempMonth = MainForm.m_AlarmMonth;
+	    m_TempYear = MainForm.m_AlarmYear;
 
 	    m_TempHour = MainForm.m_AlarmHour;
 	    // The minute wheel only has 5-minute steps, so a stored minute is rounded down to the
 	    // nearest step: 37 becomes 35, and 4 becomes 0.
-	    m_TempMin = (int)(MainForm.m_AlarmMinute / 5) * 5;
+	    m_TempMin = (MainForm.m_AlarmMinute / 5) * 5;
 
 	    // SetIndex is always given one less than the value SetDateField later reads from
 	    // ListIndex, for every wheel. For example, day 15 goes in as SetIndex(14) and comes back
 	    // as ListIndex 15, and 2011 goes in as 2 and comes back as 3 + 2008.
-	    k_DaysList.SetIndex((int)(m_TempDay) - 1);
-	    k_MonthList.SetIndex((int)(m_TempMonth) - 1);
-	    k_YearList.SetIndex((int)(m_TempYear) - 2009);
+	    k_DaysList.SetIndex(m_TempDay - 1);
+	    k_MonthList.SetIndex(m_TempMonth - 1);
+	    k_YearList.SetIndex(m_TempYear - 2009);
 
 	    // Hour h is set as index h, and SetDateField reads it back as ListIndex - 1. Minutes are
 	    // set as m / 5 and read back as (ListIndex - 1) * 5, so 35 goes in as 7 and comes back as
@@ -571,19 +571,17 @@ namespace TeldaRia
             k_MinList.SetIndex(m_TempMin / 5);
 
 	    //Initialize Date Param
-            int iCurrDay = Convert.ToInt16(MyTool.TrovaGiorno(m_TempDay,m_TempMonth,m_TempYear));
+            int iCurrDay = MyTool.TrovaGiorno(m_TempDay,m_TempMonth,m_TempYear);
             MainForm.m_DateParam = MainForm.m_DaysValue[iCurrDay] + " " + MainForm.m_AlarmDay + " " + MainForm.m_MonthsValue[(m_TempMonth - 1)] + " " + Convert.ToString(m_TempYear);
 
             //Initialize Time Alarm Param
             string strMinute = "";
-            // Repeats the same 5-minute rounding so the text shown matches the wheel position.
-            int otto = ((int)(MainForm.m_AlarmMinute / 5) * 5);
-            if(otto < 10)
+            if(m_TempMin < 10)
             {
 	            strMinute = "0";
             }
 
-            strMinute += Convert.ToString(otto);
+            strMinute += Convert.ToString(m_TempMin);
      	    MainForm.m_AlarmTimeParam = Convert.ToString(m_TempHour) + ":" + strMinute;
 
             // The switch opens as it was saved: the click flips it to the stored state and sets

@@ -551,7 +551,7 @@ namespace TeldaRia
             // Leaves a 5 px top inset plus 10 px of slack so the thumb does not touch the ends.
             // All values are multiplied by ScaleToVGA on high-resolution screens.
             indicatorHeight = (int)((m_Bounds.Height - (15 * ScaleToVGA) ) * factor);
-            offsetY = m_Bounds.Top + (int)(5 * ScaleToVGA) + (int)((float)m_yOffset * factor);
+            offsetY = m_Bounds.Top + 5 * ScaleToVGA + (int)(m_yOffset * factor);
             Rectangle rect = new Rectangle(m_Bounds.Right - (5 * ScaleToVGA), 
                 offsetY, 5 * ScaleToVGA, indicatorHeight);
             SolidBrush brush = new SolidBrush(ScrollBarColor);

@@ -172,7 +172,7 @@ namespace TeldaRia
             MainPanel.itemSetDateTime.Param1 = m_DateParam;
 
             // The result indexes m_DaysValue, so TrovaGiorno must return 0 to 6.
-            WeekDayNumber = Convert.ToInt16(MyTool.TrovaGiorno(m_StartDay, m_StartMonth, m_StartYear));
+            WeekDayNumber = MyTool.TrovaGiorno(m_StartDay, m_StartMonth, m_StartYear);
             // Months are 1 to 12, and m_MonthsValue is indexed from 0, so the index is
             // m_StartMonth - 1.
             MainPanel.itemSetDateTime.Param2 = m_DaysValue[WeekDayNumber] + " " + m_StartDay + " " + m_MonthsValue[m_StartMonth - 1] + " " + Convert.ToString(m_StartYear);

@@ -434,11 +434,6 @@ namespace TeldaRia
                 m_backBuffer.DrawImage(m_backgroundImg, new Rectangle(0, 0, this.Size.Width, this.Size.Height), new Rectangle(0, 0, m_backgroundImg.Width, m_backgroundImg.Height), GraphicsUnit.Pixel);
             }
 
-            // shortcut per inizializzare un font
-            Font fontTitlePanel = new Font("Tahoma", 12, FontStyle.Bold);
-            // shortcut per i colori
-            SolidBrush fontTitlePanelColor = new SolidBrush(Color.White);
-
             // scrittura del titolo del Panel
             MyTool.ShowPanelTitle(m_backBuffer, MainForm.m_MainTitle, MainForm.c_SCALE_TOVGA);
 
@@ -460,8 +455,6 @@ namespace TeldaRia
 
             // disegno backbuffer
             e.Graphics.DrawImage(this.m_backBufferBitmap, 0, 0);
-            fontTitlePanel.Dispose();
-            fontTitlePanelColor.Dispose();
         }
 
         protected override void OnMouseDown(MouseEventArgs e)
@@ -556,7 +549,7 @@ namespace TeldaRia
 
                 int indexD;
                 // The result is used as an index into m_DaysValue.
-                indexD = Convert.ToInt16(MyTool.TrovaGiorno(MainForm.m_StartDay, MainForm.m_StartMonth, MainForm.m_StartYear));
+                indexD = MyTool.TrovaGiorno(MainForm.m_StartDay, MainForm.m_StartMonth, MainForm.m_StartYear);
                 // Months are stored from 1 to 12 but m_MonthsValue is zero-based, hence the minus
                 // one. The result reads as weekday, day, month name and year, for example "<day
                 // name> 5 <month name> 2010".
@@ -581,7 +574,7 @@ namespace TeldaRia
                 MainForm.m_EndYear = t.DueDate.Year;
 
                 int indexD;
-                indexD = Convert.ToInt16(MyTool.TrovaGiorno(MainForm.m_EndDay, MainForm.m_EndMonth, MainForm.m_EndYear));
+                indexD = MyTool.TrovaGiorno(MainForm.m_EndDay, MainForm.m_EndMonth, MainForm.m_EndYear);
                 MainForm.m_DueDateParam = MainForm.m_DaysValue[indexD] + " " + MainForm.m_EndDay + " " + MainForm.m_MonthsValue[MainForm.m_EndMonth - 1] + " " + Convert.ToString(MainForm.m_EndYear);
             }
             itemSetDateTime.Param2 = MainForm.m_DueDateParam;

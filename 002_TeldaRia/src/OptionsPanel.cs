@@ -76,12 +76,7 @@ namespace TeldaRia
             m_BackImage = MyTool.LoadBitmap(MainForm.m_PathSkin, "bg.alpha.jpg");
             backBuffer = new Bitmap(this.ClientSize.Width, this.ClientSize.Height, PixelFormat.Format32bppRgb);
             
-            IImagingFactory imgFactory;
-            Type tmp;
-
-            tmp = Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E"));
-            Object oTmp = Activator.CreateInstance(tmp);
-            imgFactory = (IImagingFactory)oTmp;
+            IImagingFactory imgFactory = (IImagingFactory)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E")));
 
             string strDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 

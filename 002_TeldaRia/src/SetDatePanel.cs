@@ -544,7 +544,7 @@ namespace TeldaRia
 
                     // TrovaGiorno's result indexes m_DaysValue, and month-1 indexes m_MonthsValue.
                     // Both depend on the month being 1..12, which the picker range provides.
-                    iPos = Convert.ToInt16(MyTool.TrovaGiorno(m_TempStartDay, m_TempStartMonth, m_TempStartYear));
+                    iPos = MyTool.TrovaGiorno(m_TempStartDay, m_TempStartMonth, m_TempStartYear);
                     // Format = date
                     MainForm.m_DateParam = MainForm.m_DaysValue[iPos]
                         + " " + m_TempStartDay + " " + MainForm.m_MonthsValue[m_TempStartMonth - 1]
@@ -567,7 +567,7 @@ namespace TeldaRia
                     m_TempEndMonth = k_MonthList.ListIndex;
                     m_TempEndYear = k_YearList.ListIndex + 2008;
 
-                    iPos = Convert.ToInt16(MyTool.TrovaGiorno(m_TempEndDay, m_TempEndMonth, m_TempEndYear));
+                    iPos = MyTool.TrovaGiorno(m_TempEndDay, m_TempEndMonth, m_TempEndYear);
 
                     // Format = date
                     MainForm.m_DueDateParam = MainForm.m_DaysValue[iPos] 
@@ -653,7 +653,7 @@ namespace TeldaRia
         {
             if (value == true)
             {
-                int iPos = Convert.ToInt16(MyTool.TrovaGiorno(m_TempStartDay, m_TempStartMonth, m_TempStartYear));
+                int iPos = MyTool.TrovaGiorno(m_TempStartDay, m_TempStartMonth, m_TempStartYear);
                 // Format = date
                 // Set strings to show again
                 MainForm.m_DateParam = MainForm.m_DaysValue[iPos]
@@ -687,7 +687,7 @@ namespace TeldaRia
         {
             if (value == true)
             {
-                int iPos = Convert.ToInt16(MyTool.TrovaGiorno(m_TempEndDay, m_TempEndMonth, m_TempEndYear));
+                int iPos = MyTool.TrovaGiorno(m_TempEndDay, m_TempEndMonth, m_TempEndYear);
 
                 // Format = date
                 // Set strings to show again
@@ -735,7 +735,7 @@ namespace TeldaRia
                 m_TempSetStartON = true;
                 ab_SetStartButton.ImageUp = m_ImgSetAlarmButtonON; // set image to button UP
 
-                int iPos = Convert.ToInt16(MyTool.TrovaGiorno(m_TempStartDay, m_TempStartMonth, m_TempStartYear));
+                int iPos = MyTool.TrovaGiorno(m_TempStartDay, m_TempStartMonth, m_TempStartYear);
 
                 // Format = date
                 // Set strings to show again
@@ -771,7 +771,7 @@ namespace TeldaRia
                 m_TempSetEndON = true;
                 ab_SetEndButton.ImageUp = m_ImgSetAlarmButtonON; // set image to button UP
 
-                int iPos = Convert.ToInt16(MyTool.TrovaGiorno(m_TempEndDay, m_TempEndMonth, m_TempEndYear));
+                int iPos = MyTool.TrovaGiorno(m_TempEndDay, m_TempEndMonth, m_TempEndYear);
 
                 // Format = date
                 // Set strings to show again

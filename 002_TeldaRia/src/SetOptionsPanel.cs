@@ -288,12 +288,9 @@ namespace TeldaRia
 					new Rectangle(0, 0, m_backgroundImg.Width, m_backgroundImg.Height), GraphicsUnit.Pixel);
 			}
 
-			SolidBrush brush = new SolidBrush(Color.Black);
-
 			MyTool.ShowPanelTitle(m_backBuffer, MainForm.m_OptionsTitle, MainForm.c_SCALE_TOVGA);
 
-			brush.Dispose();
-			brush = new SolidBrush(Color.Black);
+			SolidBrush brush = new SolidBrush(Color.Black);
 
 			//Set Priority
 			m_backBuffer.DrawString(MainForm.m_Priority, m_FontBold, brush, c_POS_TEXT_X, c_POS_TEXT_Y + c_POS_TEXT_Y_PRIORITY);

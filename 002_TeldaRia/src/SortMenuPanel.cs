@@ -151,7 +151,7 @@ namespace TeldaRia
             Rectangle mouse = new Rectangle(e.X, e.Y, 1, 1);
             // The OK button hit area is a 36 × 36 square at the bottom button row. Both its
             // position and size are scaled for VGA.
-            Rectangle ItemButton = new Rectangle((int)(56*MainForm.c_SCALE_TOVGA), (int)(MainForm.m_ButtonPosY*MainForm.c_SCALE_TOVGA),(int)(36*MainForm.c_SCALE_TOVGA),(int)(36*MainForm.c_SCALE_TOVGA));
+            Rectangle ItemButton = new Rectangle(56*MainForm.c_SCALE_TOVGA, MainForm.m_ButtonPosY*MainForm.c_SCALE_TOVGA, 36*MainForm.c_SCALE_TOVGA, 36*MainForm.c_SCALE_TOVGA);
             if (ItemButton.IntersectsWith(mouse))
             {
                 if (MainForm.m_bVibrationON)

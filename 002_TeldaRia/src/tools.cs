@@ -94,7 +94,7 @@ namespace TeldaRia
                 // those six first.
                 for (int u = 6; u < MainForm.CategoriesList.Count; u++)
                 {
-                    textWriter.WriteLine((String)MainForm.CategoriesList[u]);
+                    textWriter.WriteLine(MainForm.CategoriesList[u]);
                 }
                 
                 textWriter.Close();
