@@ -305,49 +305,49 @@ namespace TeldaRia
             switch(name)
             {
                 case PanelName.Main:
-                    m_PanelNumber = 0;
+                    m_PanelNumber = (int)PanelName.Main;
                     formMain.BringToFront();
                     break;
 
                 case PanelName.TaskList:
-                    m_PanelNumber = 1;
+                    m_PanelNumber = (int)PanelName.TaskList;
                     // Clears any selection left from earlier use each time the list is shown.
                     formTaskList.DeselectAllItems();
                     formTaskList.BringToFront();
                     break;
 
                 case PanelName.SetDate:
-                    m_PanelNumber = 2;
+                    m_PanelNumber = (int)PanelName.SetDate;
                     formSetDate.UpdateOption();
                     formSetDate.BringToFront();
                     break;
 
                 case PanelName.SetOptionsTask:
-                    m_PanelNumber = 3;
+                    m_PanelNumber = (int)PanelName.SetOptionsTask;
                     formOptions.UpdateOption();
                     formOptions.BringToFront();
                     break;
 
                 case PanelName.Repeat:
-                    m_PanelNumber = 4;
+                    m_PanelNumber = (int)PanelName.Repeat;
                     formRepeat.UpdateOption();
                     formRepeat.BringToFront();
                     break;
 
                 case PanelName.Categories:
-                    m_PanelNumber = 5;
+                    m_PanelNumber = (int)PanelName.Categories;
                     formCategories.UpdateOption();
                     formCategories.BringToFront();
                     break;
 
                 case PanelName.Alarm:
-                    m_PanelNumber = 6;
+                    m_PanelNumber = (int)PanelName.Alarm;
                     formAlarm.UpdateOption();
                     formAlarm.BringToFront();
                     break;
 
                 case PanelName.Note:
-                    m_PanelNumber = 7;
+                    m_PanelNumber = (int)PanelName.Note;
                     // The note box is loaded from m_NoteParam each time the panel is shown, so
                     // edits that were not saved back are dropped.
                     formNote.tb_Note.Text = m_NoteParam;
@@ -355,33 +355,33 @@ namespace TeldaRia
                     break;
 
 				case PanelName.Options:
-					m_PanelNumber = 8;
+					m_PanelNumber = (int)PanelName.Options;
 					formOptionsMenu.BringToFront();
                     break;
 
                 case PanelName.Contacts:
-                    m_PanelNumber = 9;
+                    m_PanelNumber = (int)PanelName.Contacts;
                     formContacts.BringToFront();
                     break;
 
                 case PanelName.DialogSend:
-                    m_PanelNumber = 10;
+                    m_PanelNumber = (int)PanelName.DialogSend;
                     formDialogSend.BringToFront();
                     break;
 
                 case PanelName.NumberSIP:
-                    m_PanelNumber = 11;
+                    m_PanelNumber = (int)PanelName.NumberSIP;
                     formNumber.BringToFront();
                     break;
 
                 case PanelName.SortMenu:
-                    m_PanelNumber = 12;
+                    m_PanelNumber = (int)PanelName.SortMenu;
                     formSortMenu.UpdateOption();
                     formSortMenu.BringToFront();
                     break;
 
                 case PanelName.FilterMenu:
-                    m_PanelNumber = 13;
+                    m_PanelNumber = (int)PanelName.FilterMenu;
                     formFilterMenu.UpdateOption();
                     formFilterMenu.BringToFront();
                     break;

@@ -376,8 +376,8 @@ namespace TeldaRia
                 tb_Subject.Text = "";
             }
 
-            // The on-screen keyboard opens only while panel 0 is shown.
-            if (MainForm.m_PanelNumber == 0)
+            // The on-screen keyboard opens only while the main panel is shown.
+            if (MainForm.m_PanelNumber == (int)PanelName.Main)
             {
                 sip.Enabled = true;
             }
