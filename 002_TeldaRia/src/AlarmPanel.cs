@@ -79,7 +79,7 @@ namespace TeldaRia
 
 	    //load images from path skin
 	    IImagingFactory imgFactory = (IImagingFactory)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E")));
-	    // CodeBase gives the assembly location. Skin images are then read from Skins under that
+	    // Location gives the assembly path. Skin images are then read from Skins under that
 	    // folder.
 	    string PathImageToSrc = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Skins\\" + MainForm.m_PathSkin;
 

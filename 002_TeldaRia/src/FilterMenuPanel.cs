@@ -83,7 +83,7 @@ namespace TeldaRia
             //IMAGING.DLL    
             IImagingFactory imageFactory = (IImagingFactory)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E")));
 
-            // CodeBase is the executable's path, so skins are looked up in a Skins folder beside
+            // Location is the executable's path, so skins are looked up in a Skins folder beside
             // it, under the skin name from MainForm.
             string appPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             string skinPath = appPath + "\\Skins\\" + MainForm.m_PathSkin;
