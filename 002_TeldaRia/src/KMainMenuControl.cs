@@ -446,10 +446,10 @@ namespace TeldaRia
             int iHeight;
             // Ratio of view height to content height. With height 300 and 10 rows of 60 it is 0.5,
             // so the thumb is (300-15)*0.5 = 142 px tall. At offset 300 its top is Top+5+150.
-            float fHeight = (float)m_Bounds.Height / (float)(m_items.Count * m_itemHeight);
+            float factor = (float)m_Bounds.Height / (float)(m_items.Count * m_itemHeight);
 
-            iHeight = (int)((m_Bounds.Height - 15*ScaleToVGA) * fHeight);
-            iTop = m_Bounds.Top + 5*ScaleToVGA + (int)( m_yOffset * fHeight);
+            iHeight = (int)((m_Bounds.Height - 15*ScaleToVGA) * factor);
+            iTop = m_Bounds.Top + 5*ScaleToVGA + (int)( m_yOffset * factor);
 
             Rectangle rectScrollBar = new Rectangle(m_Bounds.Right - 5*ScaleToVGA , iTop, 5*ScaleToVGA, iHeight );
 

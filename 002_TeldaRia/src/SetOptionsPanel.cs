@@ -481,9 +481,9 @@ namespace TeldaRia
 		private bool IntersectRadio(MouseEventArgs e, Rectangle bound)
 		{
 			Rectangle MouseRec = new Rectangle(e.X, e.Y, 2, 2);
-			Rectangle RecTextPriority = new Rectangle(bound.Left, bound.Top, c_POS_RADIO_TEXT_WIDTH, c_POS_RADIO_TEXT_HEIGHT);
+			Rectangle RecText = new Rectangle(bound.Left, bound.Top, c_POS_RADIO_TEXT_WIDTH, c_POS_RADIO_TEXT_HEIGHT);
 
-			return (RecTextPriority.IntersectsWith(MouseRec));
+			return (RecText.IntersectsWith(MouseRec));
 		}
 
 		/// <summary>

@@ -119,8 +119,8 @@ namespace TeldaRia
                 fileName += "\\UserCategories.txt";
                 if (File.Exists(fileName))
                 {
-                    FileStream fProcessRun = new FileStream(fileName, FileMode.Open);
-                    TextReader textReader = new StreamReader(fProcessRun);
+                    FileStream fileStream = new FileStream(fileName, FileMode.Open);
+                    TextReader textReader = new StreamReader(fileStream);
                     while (textReader.Peek() >= 0)
                     {
                         // Each line is added as it stands, so an empty line becomes an empty
@@ -299,8 +299,8 @@ namespace TeldaRia
 
             if (File.Exists(fileNameConfig))
             {
-                FileStream fProcessRun = new FileStream(fileNameConfig, FileMode.Open);
-                TextReader textReader = new StreamReader(fProcessRun);
+                FileStream fileStream = new FileStream(fileNameConfig, FileMode.Open);
+                TextReader textReader = new StreamReader(fileStream);
                 while (textReader.Peek() >= 0)
                 {
                     String record = textReader.ReadLine();
@@ -324,8 +324,8 @@ namespace TeldaRia
 
             if (File.Exists(fileNameConfig))
             {
-                FileStream fProcessRun = new FileStream(fileNameConfig, FileMode.Open);
-                TextReader textReader = new StreamReader(fProcessRun);
+                FileStream fileStream = new FileStream(fileNameConfig, FileMode.Open);
+                TextReader textReader = new StreamReader(fileStream);
                 while (textReader.Peek() >= 0)
                 {
                     String record = textReader.ReadLine();
@@ -349,8 +349,8 @@ namespace TeldaRia
 
             if (File.Exists(fileNameConfig))
             {
-                FileStream fProcessRun = new FileStream(fileNameConfig, FileMode.Open);
-                TextReader textReader = new StreamReader(fProcessRun);
+                FileStream fileStream = new FileStream(fileNameConfig, FileMode.Open);
+                TextReader textReader = new StreamReader(fileStream);
                 while (textReader.Peek() >= 0)
                 {
                     String record = textReader.ReadLine();
